@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Belderix.Enum
+{
+    public class GameVariable : MonoBehaviour
+    {
+
+
+    }
+}

@@ -1,0 +1,55 @@
+using UnityEngine;
+namespace Belderix.Zombie
+{
+    public class BasicAIShadow : MonoBehaviour
+    {
+        [SerializeField]
+        private GameObject enemy;
+        [SerializeField]
+        private GameObject dogs;
+
+        [SerializeField]
+        private ShadowType Type;
+        [SerializeField]
+        private BasicAI.AIType iType;
+        /// <summary>
+        /// Places the first inactive pooled child of the chosen parent at this marker, then hides
+        /// the marker. If every child is active, nothing spawns but the marker still hides.
+        /// </summary>
+        public void ShowAI()
+        {
+            Transform tr = null;
+            GameObject dad = null;
+            if(Type.Equals(ShadowType.Dog))
+            {
+                tr = dogs.transform;
+            }else
+            {
+                tr = enemy.transform;
+            }
+          
+            for (int i = 0; i < tr.childCount; i++)
+            {
+                dad = tr.GetChild(i).gameObject;
+                if (!dad.activeInHierarchy)
+                {
+                    BasicAI ai = dad.GetComponent<BasicAI>();
+                    // Type and AIShadow are set before SetActive, so the enemy's OnEnable already
+                    // sees them.
+                    ai.Type = iType;
+                    ai.AIShadow = this;
+                    dad.transform.position = transform.position;
+                    dad.SetActive(true);
+                    break;
+                }
+            }
+            gameObject.SetActive(false);
+        }
+        [SerializeField]
+        enum ShadowType
+        {
+            Human,
+            Dog
+        }
+    }
+}
