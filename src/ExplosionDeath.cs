@@ -18,7 +18,7 @@ public class ExplosionDeath : MonoBehaviour {
         {
             if (other.gameObject.GetComponent<PhotonView>())
             {
-                other.gameObject.GetComponent<PhotonView>().RPC("Takedamage",PhotonTargets.AllBuffered, 500f);
+                other.gameObject.GetComponent<PhotonView>().RPC("TakeDamage",PhotonTargets.AllBuffered, 500f);
             }else
             {
                 other.gameObject.GetComponent<Health>().TakeDamage(new Hitmark.Damage() { value = 500,enemyTransfom = transform, weapon = Belderix.Enum.InventoryType.Bomb });

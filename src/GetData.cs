@@ -5,13 +5,13 @@ using UnityEngine.UI;
 // Populates a list of UI buttons with cross-promotion thumbnails and store links provided by the data reader, and opens the link of a clicked button.
 public class GetData : MonoBehaviour {
 
-	public ReadData readData;
+	public MoreGameData readData;
 	public List<Button> LevelThumbnails;//Assign the Level Thumbnail Buttons
 	public string[] playStoreLinks;
 
 	// Use this for initialization
 	void Start () {
-		readData = FindObjectOfType<ReadData>();	
+		readData = MoreGameData.Instance;	
 		if(readData != null)
 		{
 			playStoreLinks = new string[readData.PlayStoreLink.Length];
@@ -19,10 +19,10 @@ public class GetData : MonoBehaviour {
 			//Assign the Level Screenshots
             for (int i = 0; i < readData.GameScreenshot.Length; i++)
             {
-				if(readData.Getdata(i) != null )
+				if(readData.ScreenShots_Saved[i] != null )
 				{
 					Debug.Log("get image data");
-					LevelThumbnails[i].GetComponent<Image>().overrideSprite = Sprite.Create(readData.Getdata(i), new Rect(0, 0, readData.Getdata(i).width, readData.Getdata(i).height), new Vector2(0, 0), 100); //assign the screenshot to button automatically
+					LevelThumbnails[i].GetComponent<Image>().overrideSprite = Sprite.Create(readData.ScreenShots_Saved[i], new Rect(0, 0, readData.ScreenShots_Saved[i].width, readData.ScreenShots_Saved[i].height), new Vector2(0, 0), 100); //assign the screenshot to button automatically
 					if( readData.PlayStoreLink[i] != null) 
 						playStoreLinks[i] = readData.PlayStoreLink[i];
 				}					

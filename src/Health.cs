@@ -1,5 +1,4 @@
 using Belderix;
-using Belderix.CharacterDB;
 using Belderix.Inventory;
 using UnityEngine;
 using UnityEngine.UI;
@@ -120,7 +119,7 @@ public class Health : MonoBehaviour {
     /// Health is reduced here, then TakeDamage(0) runs the sound, flash and offers without
     /// subtracting again. The kill is shown only on the alive-to-dead change.
     /// </summary>
-    public void TakeDamage(Damage damage) {
+    public void TakeDamage(CharacterDB.Damage damage) {
         health -= damage.value;
         if (health < 1 && alive) {
             alive = false;

@@ -42,7 +42,7 @@ public class InputControl : MonoBehaviour
 	[SerializeField]
 	Button HealthPackButton;
 	Text healthPackCount;
-	Inventory.Details HealthPackDetail;
+	Belderix.Inventory.Details HealthPackDetail;
 	[SerializeField][Range(1,50)]
 	float speedMultiply=2f;
 	[Space][Header("..........Auto Fire..............")]
@@ -438,7 +438,7 @@ public class InputControl : MonoBehaviour
 		get{ return GameController.Instance.gameplayUI; }
 	}
 	void HealthPackStart(){
-		HealthPackDetail = Generic.Instance.ivDetail.getCurrentDetail (Enum.InventoryType.Health);
+		HealthPackDetail = Generic.Instance.ivDetail.getCurrentDetail (Belderix.Enum.InventoryType.Health);
 		HealthPackButton.onClick.RemoveAllListeners ();
 		HealthPackButton.onClick.AddListener (UseHealthPack);
 		healthPackCount = HealthPackButton.GetComponentInChildren <Text> ();
@@ -520,7 +520,7 @@ public class InputControl : MonoBehaviour
 				if (current < 0) {
 					isUpdating = true;
 					GameController.Instance.inputControl.ControlsPaused ();
-					Inventory.InstantPurchase.Instance.Show (Enum.InventoryType.Drinks, 0);
+					Belderix.Inventory.InstantPurchase.Instance.Show (Belderix.Enum.InventoryType.Drinks, 0);
 					current = 0;
 				}
 				ui.Show (current, max);

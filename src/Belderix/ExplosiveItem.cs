@@ -59,14 +59,14 @@ namespace Belderix
                     tempValue = Vector3.Distance(transform.position, hit.transform.position);
                     tempValue = tempValue > 0 ? damage / tempValue : damage;
                     print("Damage :" + tempValue);
-                    hit.GetComponent<ObjectHealth>().TakeDamage(new Damage() { value = tempValue, weapon = Belderix.Enum.InventoryType.Bomb });
+                    hit.GetComponent<ObjectHealth>().TakeDamage(new CharacterDB.Damage() { value = tempValue, weapon = Belderix.Enum.InventoryType.Bomb });
                 }
                 else if (hit.GetComponent<StaticEnemy>())
                 {
                     tempValue = Vector3.Distance(transform.position, hit.transform.position);
                     tempValue = tempValue > 0 ? damage / tempValue : damage;
                     print("Damage :" + tempValue);
-                    hit.GetComponent<ObjectHealth>().TakeDamage(new Damage() { value = tempValue, weapon = Belderix.Enum.InventoryType.Bomb });
+                    hit.GetComponent<ObjectHealth>().TakeDamage(new CharacterDB.Damage() { value = tempValue, weapon = Belderix.Enum.InventoryType.Bomb });
                 }
             }
             // Needs a Rigidbody. It is pushed up plus half the camera's forward, scaled by 50 ×

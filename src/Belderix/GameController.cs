@@ -2,9 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using GAMEASSETS.CHARACTER_NAV;
 
-using Belderix.Dialogue;
 using Belderix.Enum;
 using Belderix.BattleRoyal;
 using Belderix.MiniMap;
@@ -278,7 +276,7 @@ namespace Belderix
             player.transform.parent = trans;
             player.SetActive(false);
 
-            AIFlag flag = player.GetComponentInChildren<AIFlag>();
+            AIFlag flag = player.GetComponentInChildren<AIFlag>(true);
             if (flag != null)
             {
                 CharacterDB.Info info = db.getRandomInfo;

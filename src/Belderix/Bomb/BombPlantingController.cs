@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using Belderix.Inventory;
 using Belderix.Achievements;
 using Belderix.Statistics;
-using Belderix.IN;
 using Belderix.Enum;
 
 namespace Belderix.Bomb

@@ -51,7 +51,7 @@ namespace Belderix.Inventory
             loots.ShowMainItem();
             loots.ShowHintsItem();
             loots.OnMainItemClick(1);
-            Belderix.Generic.Instance.AddSKU(loots.SKU);
+            Generic.Instance.AddSKU(loots.SKU);
         }
 
         private void OnEnable()

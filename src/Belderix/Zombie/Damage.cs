@@ -11,5 +11,6 @@ namespace Belderix.Zombie
         public HitPart hitPart;
         public Transform hitTransform;
         public Transform killerTransform;
+        public Belderix.Enum.InventoryType weapon;
     }
 }

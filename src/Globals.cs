@@ -1,0 +1,7 @@
+/// <summary>
+/// Values shared across scenes.
+/// </summary>
+public static class Globals
+{
+    public static int currentLevelNumber;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Kind of surface a SurfaceType marks.
+/// </summary>
+public enum Surface
+{
+}
