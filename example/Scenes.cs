@@ -225,6 +225,7 @@ namespace Example
             var step = new GameTutorial.Step { type = GameTutorial.StepType.Controls, panel = ui.Get<CanvasRenderer>("controlsDialog").gameObject };
             Make<GameTutorial>("Tutorial").Set("steps", new List<GameTutorial.Step> { step });
             Make<Ralnetia.OffScreenIndicator>("OffScreenIndicator");
+            Make<bl_MiniMap>("MiniMap");
             gc.Fill();
             gc.gameObject.SetActive(true);
         }

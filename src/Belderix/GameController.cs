@@ -118,6 +118,8 @@ namespace Belderix
         private void Awake()
         {
             gameType = Generic.Instance.gameData.gameType;
+            offScreenIndicator = FindObjectOfType<Ralnetia.OffScreenIndicator>();
+            miniMap = FindObjectOfType<bl_MiniMap>();
             IsAlertEnemy = false;
             startTime = Time.time;
             
