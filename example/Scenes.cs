@@ -79,6 +79,7 @@ namespace Example
                 name = type.ToString(), type = type, uiGroup = group, priceInCash = cash, priceInDollar = 0.99f, amount = amount,
                 pickAmount = amount > 0 ? amount : 1, IsDefault = isDefault, inappSKU = sku, discountSKU = discount ? sku + "_off" : "",
                 hasDiscountOffer = discount, amountTitle = "Amount", weaponShortDetails = type + " details", upgradeList = upgrades,
+                isReuse = group == InventoryGroup.Weapon, IsUpgrade = upgrades.Count > 0,
                 ivSprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero, 100f),
             };
         }
@@ -113,6 +114,18 @@ namespace Example
             StoreItem tilePrefab = Make<StoreItem>("ItemPrefab").Fill();
             tilePrefab.Add<Button>();
             Host.MakePrefab(tilePrefab.gameObject);
+            group.buyViaCash = Make<Button>("BuyViaCash", group.transform).gameObject;
+            group.buyViaInApp = Make<Button>("BuyViaInApp", group.transform).gameObject;
+            group.Set("amountTitleText", Make<Text>("AmountTitle", Make("Amount", group.transform).transform));
+            var upgradeRows = new List<InventoryUpgrade>();
+            for (int i = 0; i < 4; i++) upgradeRows.Add(Make<InventoryUpgrade>("Upgrade " + i, group.transform).Fill());
+            group.Set("ivUpgradeList", upgradeRows);
+            store.itemModels.gameObject.SetActive(true);
+            foreach (InventoryType type in new[] { InventoryType.Knife, InventoryType.Pistol, InventoryType.AR, InventoryType.AWP })
+            {
+                store.itemModels.models.Add(new ItemModels.Model { type = type, model = Make(type + " Model", store.itemModels.transform, false) });
+            }
+            Make<SoundController>("SoundController").Fill();
             group.Set("ItemPrefab", tilePrefab).Fill();
             group.gameObject.SetActive(true);
         }

@@ -56,8 +56,8 @@ public class Generic : MonoBehaviour
         set
         {
             // Assigning adds to the total, as Cash does. The key "GameXP" is shared with
-            // XPs.Amount.
-            tempXp = tempXp + value;
+            // XPs.Amount, so the saved total is read afresh.
+            tempXp = PlayerPrefs.GetInt("GameXP", 5) + value;
             PlayerPrefs.SetInt("GameXP", tempXp);
         }
 

@@ -11,15 +11,15 @@ public class LevelBtnController : MonoBehaviour
 
     void OnEnable()
     {
-        lockImage.SetActive(false);
-        if (PlayerPrefs.GetInt("LevelsCleared", 0)  + 1 < levelNumber)
+        lockImage.SetActive(PlayerPrefs.GetInt("UnlockedMission", 1) < levelNumber);
+        if (PlayerPrefs.GetInt("UnlockedMission", 1) < levelNumber)
         {
             gameObject.GetComponent<Button>().interactable = false;
 
         }
         else
         {
-            if (PlayerPrefs.GetInt("LevelsCleared", 0)  == levelNumber - 1)
+            if (PlayerPrefs.GetInt("UnlockedMission", 1) == levelNumber)
             {
                 selectedCircle.SetActive(true);
                 Globals.currentLevelNumber = levelNumber;
@@ -29,7 +29,7 @@ public class LevelBtnController : MonoBehaviour
                 selectedCircle.SetActive(false);
             }
 
-            if (PlayerPrefs.GetInt("LevelsCleared",0) + 1 > levelNumber)
+            if (PlayerPrefs.GetInt("UnlockedMission", 1) > levelNumber)
             {
                 completed.SetActive(true);
             }

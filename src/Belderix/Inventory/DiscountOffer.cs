@@ -49,7 +49,7 @@ namespace Belderix.Inventory
             if (hasItem)
             {
                 StopCoroutine("ShowItem");
-                StartCoroutine(ShowItem());
+                StartCoroutine("ShowItem");
             }
         }
 
@@ -68,7 +68,7 @@ namespace Belderix.Inventory
             }
             yield return new WaitForSeconds(10);
             StopCoroutine("ShowItem");
-            StartCoroutine(ShowItem());
+            StartCoroutine("ShowItem");
         }
 
         void OnEnable()

@@ -70,6 +70,7 @@ namespace Belderix.Inventory
 			PlayerPrefs.SetInt (type.ToString (), 1);
 			amount += pickAmount;
 			purchased = true;
+			picked = true;
 		}
         /// <summary>
         /// The upgrade detail.If item support upgrade, 
@@ -267,6 +268,10 @@ namespace Belderix.Inventory
 						item.amount = PlayerPrefs.GetInt (itemamount, (item.uiGroup == InventoryGroup.Weapon ? 0 : (int)item.amount));
 					}
 					item.picked = (item.amount > 0 || item.purchased) ? true : false;
+					// Replays the saved upgrade levels, so Index and the summed Value come back.
+					foreach (Details.Upgrade ug in item.upgradeList)
+						for (int level = PlayerPrefs.GetInt(item.type.ToString() + ug.type.ToString(), 0); ug.Index < level;)
+							ug.Next(item.type);
 				}
 			}
 		}

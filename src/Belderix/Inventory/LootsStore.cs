@@ -69,7 +69,7 @@ namespace Belderix.Inventory
             if (!loots.IsAvailable)
             {
                 dateTime = System.DateTime.Now;
-                timeSpan = dateTime.TimeOfDay;
+                timeSpan = dateTime.Date.AddDays(1) - dateTime;
                 timer.text = timeSpan.Hours.ToString("00") + " : " + timeSpan.Minutes.ToString("00") + " : " + timeSpan.Seconds.ToString("00");
             }
         }
@@ -108,7 +108,7 @@ namespace Belderix.Inventory
                 PlayerPrefs.SetInt(lootDayString, PlayerPrefs.GetInt(lootDayString, -1) + 1);
             }
 
-            loots.CurrentIndex = PlayerPrefs.GetInt(lootDayString, 0);
+            loots.CurrentIndex = PlayerPrefs.GetInt(lootDayString, 0) % loots.days.Count;
 
             int val = PlayerPrefs.GetInt(lootsString, 0);
 
@@ -176,7 +176,8 @@ namespace Belderix.Inventory
             {
                 loots.IsAvailable = false;
                 boxAnimator.SetTrigger("Open");
-                PlayerPrefs.SetInt(lootsString, 1);
+                if (currentDay == loots.days[loots.CurrentIndex])
+                    PlayerPrefs.SetInt(lootsString, 1);
                 StartCoroutine(CardAnimation());
             }
 
@@ -380,7 +381,7 @@ namespace Belderix.Inventory
                         item.gameObject.SetActive(false);
                 }
 
-                for (int i = 0; i < hintMax; i++)
+                for (int i = 0; i < Mathf.Min(hintMax, hintItemsList.Count); i++)
                 {
                     GameObject temp = hintItemsList[Random.Range(0, hintItemsList.Count)].gameObject;
 
