@@ -153,6 +153,10 @@ namespace Example
             var input = player.AddComponent<InputControl>().Fill();
             Make<Text>("Count", input.Get<Button>("HealthPackButton").transform);
             gc.mainPlayer = player;
+            var body = player.AddComponent<BoxCollider>();
+            body.center = new Vector3(0f, 1f, 0f);
+            body.size = new Vector3(0.6f, 2f, 0.6f);
+            var indicators = player.AddComponent<ScreenIndicator>().Get<List<ScreenIndicator.Indicator>>("indicators");
 
             var missions = new List<MissionHandler>();
             for (int no = 1; no <= Missions; no++)
@@ -169,6 +173,13 @@ namespace Example
                 for (int i = 0; i < 3; i++) Make(list + " " + i, battle.Get<GameObject>(list).transform, false);
             }
             gc.Set("battleMissions", new List<BattleMission> { battle });
+            for (int i = 0; i < 3; i++)
+            {
+                battle.Get<GameObject>("enemy").transform.GetChild(i).position = new Vector3(10f * i - 10f, 0f, 20f);
+                battle.Get<GameObject>("backupList").transform.GetChild(i).position = new Vector3(10f * i - 10f, 0f, -20f);
+            }
+            // The bot pool: one bot for each start slot and backup point, swapped in by the battle.
+            for (int i = 0; i < 6; i++) Bot("Bot " + i, battle.Get<GameObject>("backupEnemies").transform);
 
             var ui = Make<GamePlayUI>("Canvas");
             var groups = new List<object>();
@@ -188,10 +199,15 @@ namespace Example
                 System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).FieldType);
             foreach (object group in groups) uiList.Add(group);
             ui.Set("_UIList", uiList).Fill();
+            indicators.ForEach(indicator => indicator.screenImage = Make("Hit " + indicator.name, ui.transform, false));
             panels[GamePlayUI.Type.MissionComplete].Add<Belderix.GamePlay.MissionCompleted>().Fill();
             panels[GamePlayUI.Type.MissionFail].Add<Belderix.GamePlay.MissionFailed>().Fill();
             panels[GamePlayUI.Type.GamePaused].Add<Belderix.GamePlay.Paused>().Fill();
-            panels[GamePlayUI.Type.GameEnd].Add<GameEnd>().Fill();
+            var end = panels[GamePlayUI.Type.GameEnd].Add<GameEnd>().Fill();
+            Make<Text>("Text", end.Continue.transform);
+            var rows = end.Get<List<GameEndPlayer>>("players");
+            for (int i = 0; i < 5; i++) rows.Add(Make<GameEndPlayer>("Row " + i, end.Get<GameObject>("endDetail").transform, false).Fill());
+            rows.ForEach(row => row.Add<RectTransform>());
 
             gc.db = Make<CharacterDB>("CharacterDB").Fill().Set("flags", new List<Sprite> { Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero, 100f) });
             var lobby = Make<PlayerLobby>("Lobby").Fill();
@@ -206,6 +222,13 @@ namespace Example
             var follow = new List<Transform>();
             for (int i = 0; i < 4; i++) follow.Add(Make("Follow " + i, diver.transform).transform);
             diver.cameraFollowTransform = follow;
+            // The jump height over the landing ground, which the diver's ground rays hit.
+            diveRoot.transform.position = new Vector3(0f, 60.1f, 0f);
+            var ground = Make<BoxCollider>("Ground");
+            ground.size = new Vector3(1000f, 1f, 1000f);
+            ground.center = new Vector3(0f, -0.5f, 0f);
+            ground.gameObject.layer = 8;
+            diver.hitLayer = 1 << 8;
             var autoCam = Make<UnityStandardAssets.Cameras.AutoCam>("AutoCam", diveRoot.transform);
             var diveUI = panels[GamePlayUI.Type.SkyDiver].Add<SkyDiverUI>().Fill();
             var inputs = diveUI.Get<SkyDiverUI.UIElements>("uiElements").inputControls;
@@ -228,6 +251,23 @@ namespace Example
             Make<bl_MiniMap>("MiniMap");
             gc.Fill();
             gc.gameObject.SetActive(true);
+        }
+
+        /// <summary>A battle-royale bot: its body (animator, collider, minimap icon, health bar) and its gun.</summary>
+        private static void Bot(string name, Transform pool)
+        {
+            var bot = Make<Animator>(name, pool);
+            bot.Add<BoxCollider>();
+            bot.Add<bl_MiniMapItem>();
+            bot.Add<AI>().Fill();
+            var gun = Make<AIWeapon>("Gun", bot.transform);
+            gun.GunUser = bot.gameObject;
+            gun.BulletSpawner = Make("BulletSpawner", gun.transform).transform;
+            gun.bulletspawn = Make("bulletspawn", gun.BulletSpawner).transform;
+            gun.megazine = 3;
+            gun.Damage = 2f;
+            gun.MinSpray = 0.1f;
+            gun.MaxSpray = 0.2f;
         }
 
         #endregion

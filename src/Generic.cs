@@ -32,7 +32,7 @@ public class Generic : MonoBehaviour
         {
             // Assigning adds to the held total rather than replacing it, so Cash = 90000 grants
             // 90000. The new total is saved under "GameCash".
-            tempCash += value;
+            tempCash = Cash + value;
             PlayerPrefs.SetInt("GameCash", tempCash);
         }
 
@@ -57,7 +57,7 @@ public class Generic : MonoBehaviour
         {
             // Assigning adds to the total, as Cash does. The key "GameXP" is shared with
             // XPs.Amount.
-            tempXp = tempXp + value;
+            tempXp = Xp + value;
             PlayerPrefs.SetInt("GameXP", tempXp);
         }
 

@@ -35,10 +35,12 @@ namespace Belderix
         #region Fade
 
         /// <summary>
-        /// Fades out over fadeTime, raises Switch, stays black for holdTime seconds, fades in.
+        /// Fades out over fadeTime, raises Switch, stays black for holdTime seconds, fades in. A fade
+        /// still running is replaced, so two fades never pull the screen against each other.
         /// </summary>
         public void Fade(float holdTime)
         {
+            StopAllCoroutines();
             StartCoroutine(FadeRoutine(holdTime));
         }
 
