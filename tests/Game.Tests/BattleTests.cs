@@ -24,7 +24,7 @@ namespace Game.Tests
         private static BattleMission Battle => Gc.Get<BattleMission>("battleMissionHandler");
         private static GamePlayUI Ui => Gc.Get<GamePlayUI>("gameplayUI");
         private static AI[] Bots => Battle.Get<GameObject>("enemy").GetComponentsInChildren<AI>();
-        private static GameEnd End => Object.FindObjectOfType<GameEnd>();
+        private static GameEnd End => Ui.transform.Find("GameEndUI").GetComponent<GameEnd>();
         private static bool Shown(string panel) => GameObject.Find(panel) != null;
 
         /// <summary>Loads the Gameplay scene in battle-royale mode: the lobby starts.</summary>
@@ -39,15 +39,18 @@ namespace Game.Tests
         /// <summary>Waits out the lobby: the player has jumped.</summary>
         private static SkyDiverUI Dive()
         {
-            LoadBattle();
             Host.RunSeconds(20f);
             return Object.FindObjectOfType<SkyDiverUI>();
         }
 
-        /// <summary>Skips the sky-dive: the battle is on.</summary>
+        /// <summary>
+        /// Skips the sky-dive: the battle is on. The player is invincible, so no offer on his health
+        /// pauses the battle while the bots fire at him.
+        /// </summary>
         private static void StartBattle()
         {
             Dive().OnSkipButtonClick();
+            Gc.mainPlayer.GetComponent<Health>().Invincible = true;
             Host.RunSeconds(1.5f);
         }
 
@@ -100,6 +103,7 @@ namespace Game.Tests
         [Fact]
         public void ParachuteLandingHandsControlToThePlayerAndStartsTheBattle()
         {
+            LoadBattle();
             SkyDiverUI ui = Dive();
             SkyDiver diver = Gc.skyDiver;
             var elements = ui.Get<SkyDiverUI.UIElements>("uiElements");
@@ -132,6 +136,7 @@ namespace Game.Tests
         [Fact]
         public void BattleCountsKillsCallsBackupsAndIsWonWhenNoneIsLeft()
         {
+            LoadBattle();
             StartBattle();
             Assert.Equal("06", Ui.Get<Text>("pvpAlive").text);
             AI first = Bots[0];
@@ -164,8 +169,8 @@ namespace Game.Tests
         [Fact]
         public void BotsAimAtThePlayerAndReloadAnEmptyClip()
         {
+            LoadBattle();
             StartBattle();
-            Gc.mainPlayer.GetComponent<Health>().Invincible = true;
             AI bot = Bots[0];
             AIWeapon gun = bot.GetComponentInChildren<AIWeapon>();
             gun.fireRate = 0.05f;
@@ -191,8 +196,10 @@ namespace Game.Tests
         [Fact]
         public void MinimapShowsEnemiesAndFreezesTheBattleUntilClosed()
         {
+            LoadBattle();
             StartBattle();
             bl_MiniMapItem[] icons = Bots.Select(b => b.GetComponent<bl_MiniMapItem>()).ToArray();
+            Battle.playerTrigger.SendMessage("OnTriggerEnter", Bots[0].GetComponent<Collider>());
 
             Battle.ShowEnemyMap(true);
             Assert.All(icons, icon => Assert.True(icon.enabled));
@@ -200,9 +207,13 @@ namespace Game.Tests
             Assert.Equal(0f, Time.timeScale);
 
             Battle.ShowEnemyMap(false);
-            Assert.All(icons, icon => Assert.False(icon.enabled));
+            Assert.Equal(new[] { true, false, false }, icons.Select(icon => icon.enabled));
             Assert.Equal(1f, Time.timeScale);
-            Host.RunSeconds(2f);
+
+            Battle.ShowEnemyMap(true);
+            Host.RunSeconds(0.5f);
+            Battle.ShowEnemyMap(false);
+            Host.RunSeconds(1f);
             Assert.Equal(1f, Time.timeScale);
             Assert.Empty(Host.Exceptions);
         }
@@ -210,6 +221,7 @@ namespace Game.Tests
         [Fact]
         public void WinnerIsChampionRankedFirstRewardedAndPostedToTheLeaderboard()
         {
+            LoadBattle();
             WinBattle();
             Host.RunSeconds(4f);
 
@@ -229,6 +241,115 @@ namespace Game.Tests
             Assert.Equal("MainMenu", Host.ActiveScene);
             Assert.Equal(1f, Time.timeScale);
             Assert.Empty(Host.Exceptions);
+        }
+
+        [Theory]
+        [InlineData(true, "PlayerUI", "Analytics event: SkyDiver_Skip")]
+        [InlineData(false, "GameEndUI", "Analytics event: Death_Not_Open_Parachute")]
+        public void SkippingDropsThePlayerIntoTheBattleAndLandingWithoutParachuteEndsTheRound(bool skip, string panel, string logged)
+        {
+            LoadBattle();
+            SkyDiverUI ui = Dive();
+            if (skip) ui.OnSkipButtonClick();
+            Host.RunSeconds(7f);
+
+            Assert.True(Shown(panel));
+            Assert.Contains(logged, Host.Log);
+            Assert.Equal(!skip, Player.IsDied);
+            Assert.Equal(skip, Gc.mainPlayer.activeSelf);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        #endregion
+
+        #region Rules
+
+        [Fact]
+        public void ReplayAfterDyingStartsARoundWithThePlayerAliveAndWithoutKills()
+        {
+            LoadBattle();
+            WinBattle();
+            Host.RunSeconds(4f);
+            End.Replay.onClick.Invoke();
+            Host.RunFrames(2);
+            Dive();
+            Host.RunSeconds(8f);
+            Assert.True(Player.IsDied);
+
+            End.Replay.onClick.Invoke();
+            Host.RunFrames(2);
+            Assert.Equal("Gameplay", Host.ActiveScene);
+            Assert.True(Shown("LobbyUI"));
+            WinBattle();
+            Host.RunSeconds(4f);
+
+            Assert.Equal(new[] { "Player", "06", "01", "400", "ALIVE" }, Texts(End.Get<List<GameEndPlayer>>("players")[0]).Take(5));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Theory]
+        [InlineData(3, false, 1, 1, "CHAMPION", 600, 2)]
+        [InlineData(1, false, 1, 2, "ELIMINATED", 600, 2)]
+        [InlineData(1, false, 3, 2, "ELIMINATED", 600, 3)]
+        [InlineData(6, true, 1, 3, "ELIMINATED", 100, 1)]
+        [InlineData(1, true, 1, 4, "ELIMINATED", 100, 1)]
+        public void EndRanksTheAliveByKillsAboveTheDeadAndRewardsTheTopTwo(int kills, bool died, int progress, int rank, string tag, int cash, int newProgress)
+        {
+            PlayerPrefs.SetInt("BattleMission", progress);
+            LoadBattle();
+            Host.Frame();
+            Gc.Info_AI = new List<CharacterDB.Info>
+            {
+                new CharacterDB.Info { name = "dead5", Kill = 5, IsDied = true },
+                new CharacterDB.Info { name = "alive0", Kill = 0 },
+                new CharacterDB.Info { name = "alive2", Kill = 2 },
+            };
+            Player.Kill = kills;
+            Player.IsDied = died;
+
+            Gc.OnMissionFailed();
+            Host.Frame();
+
+            var summary = End.Get<GameEnd.Summary>("summary");
+            Assert.Equal("#0" + rank, summary.Rank.text);
+            Assert.Equal(tag, summary.Tag.text);
+            Assert.Equal(cash, Generic.Instance.Cash);
+            Assert.Equal(newProgress, Generic.Instance.gameData.BattleMission);
+            Assert.Equal(new List<int> { kills }, LeaderBoardManager.Instance.postedScores["LEADERBOARD_ID_PLACEHOLDER"]);
+        }
+
+        [Theory]
+        [InlineData(0, new[] { 1, 2, 3, 4, 6 })]
+        [InlineData(2, new[] { 1, 2, 3, 4, 5, 6 })]
+        public void EndDetailGivesEachEntrantARowAndThePlayerTheLastRowWhenRankedBelow(int extraRows, int[] ranks)
+        {
+            LoadBattle();
+            Host.Frame();
+            List<GameEndPlayer> rows = End.Get<List<GameEndPlayer>>("players");
+            for (int i = 0; i < extraRows; i++) rows.Add(Object.Instantiate(rows[0], rows[0].transform.parent));
+            Dive();
+            Host.RunSeconds(10f);
+
+            GameEndPlayer[] shown = rows.Where(r => r.gameObject.activeSelf).ToArray();
+            Assert.Equal(ranks.Select(r => r.ToString("00")), shown.Select(r => Texts(r)[2]));
+            Assert.Equal(new[] { "Player", "DEAD" }, new[] { Texts(shown.Last())[0], Texts(shown.Last())[4] });
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void KillsByOthersLowerTheAliveCountButNotThePlayersKills()
+        {
+            LoadBattle();
+            StartBattle();
+            CharacterDB.Info killer = Bots[1].Get<CharacterDB.Info>("info");
+
+            Hit(Bots[0], 100f, killer);
+
+            Assert.Equal("00", Ui.Get<Text>("pvpKilled").text);
+            Assert.Equal("05", Ui.Get<Text>("pvpAlive").text);
+            Assert.Equal(1, killer.Kill);
+            Assert.Equal(0, Player.Kill);
+            Assert.Equal(new[] { killer.name, Bots[0].Get<CharacterDB.Info>("info").name }, Texts(Ui.Get<CanvasRenderer>("killedUIGroup")));
         }
 
         #endregion

@@ -76,7 +76,7 @@ namespace Belderix.BattleRoyal
             endDetail.SetActive(true);
             for (int i = 0; i < players.Count; i++)
             {
-                if (players.Count < GameController.Instance.Info_AI.Count)
+                if (i < GameController.Instance.Info_AI.Count)
                 {
                     CharacterDB.Info tempInfo = GameController.Instance.Info_AI[i];
                     players[i].ShowDetail(new GameEndPlayer.Detail()

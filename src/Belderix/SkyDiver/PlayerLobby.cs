@@ -83,6 +83,9 @@ namespace Belderix.SkyDiver
         public void StartConnecting(int limit = 3)
         {
             playerLimit = limit;
+            // A new round: the player enters alive and without the last round's kills.
+            Generic.Instance.gameData.playerInfo.IsDied = false;
+            Generic.Instance.gameData.playerInfo.Kill = 0;
             GameController.Instance.gameplayUI.ActiveUI(GamePlayUI.Type.Lobby);
             StopCoroutine(TimeCounter());
             StartCoroutine(TimeCounter());
