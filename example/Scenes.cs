@@ -150,7 +150,10 @@ namespace Example
             player.AddComponent<GlobalVars>().Set("cam", rig).Set("Mcamera", camera);
             player.AddComponent<UIControl>().Fill();
             player.AddComponent<CoverSystemControl>().Fill();
+            player.AddComponent<LadderControl>();
+            player.AddComponent<Limiter>().Fill();
             var input = player.AddComponent<InputControl>().Fill();
+            input.AssignInput = true;
             Make<Text>("Count", input.Get<Button>("HealthPackButton").transform);
             gc.mainPlayer = player;
 
@@ -223,6 +226,7 @@ namespace Example
             Make<InventorySystem>("InventorySystem").Fill();
             Make<Belderix.Inventory.InstantPurchase>("InstantPurchase", ui.transform, false).Fill();
             var step = new GameTutorial.Step { type = GameTutorial.StepType.Controls, panel = ui.Get<CanvasRenderer>("controlsDialog").gameObject };
+            step.panel.SetActive(false);
             Make<GameTutorial>("Tutorial").Set("steps", new List<GameTutorial.Step> { step });
             Make<Ralnetia.OffScreenIndicator>("OffScreenIndicator");
             Make<bl_MiniMap>("MiniMap");

@@ -69,7 +69,7 @@ namespace Belderix.Inventory
 			gameObject.SetActive (true);
 			ivDetail = _ivDetail;
 			SetDetail ();
-			IsOpenInventory = false;
+			IsOpenInventory = isOpenIV;
 			Time.timeScale = 0;
 		}
 
