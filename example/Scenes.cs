@@ -146,7 +146,7 @@ namespace Example
                 weapons.Add(weapon);
             }
             player.AddComponent<WeaponControl>().Set("weapons", weapons).Set("WeaponIndex", 1);
-            player.AddComponent<Health>().Fill();
+            player.AddComponent<Health>().Fill().alive = true;
             player.AddComponent<GlobalVars>().Set("cam", rig).Set("Mcamera", camera);
             player.AddComponent<UIControl>().Fill();
             player.AddComponent<CoverSystemControl>().Fill();
@@ -155,6 +155,9 @@ namespace Example
             var input = player.AddComponent<InputControl>().Fill();
             input.AssignInput = true;
             Make<Text>("Count", input.Get<Button>("HealthPackButton").transform);
+            Make("On", input.sprintButton);
+            foreach (string part in new[] { "Manual", "Auto" }) Make(part, input.autoFireButton.transform, false);
+            Make<Text>("Mode", input.autoFireButton.transform);
             gc.mainPlayer = player;
 
             var missions = new List<MissionHandler>();
@@ -224,7 +227,7 @@ namespace Example
             Make<ScreenFader>("ScreenFader").Fill().Add<CanvasGroup>();
             Make<Belderix.Achievements.AchievementsManager>("Achievements");
             Make<InventorySystem>("InventorySystem").Fill();
-            Make<Belderix.Inventory.InstantPurchase>("InstantPurchase", ui.transform, false).Fill();
+            Make<Belderix.Inventory.InstantPurchase>("InstantPurchase", ui.transform).Fill().Get<Belderix.Inventory.InstantPurchaseItem>("instantItem").Add<Animator>();
             var step = new GameTutorial.Step { type = GameTutorial.StepType.Controls, panel = ui.Get<CanvasRenderer>("controlsDialog").gameObject };
             step.panel.SetActive(false);
             Make<GameTutorial>("Tutorial").Set("steps", new List<GameTutorial.Step> { step });

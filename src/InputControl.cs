@@ -280,7 +280,7 @@ public class InputControl : MonoBehaviour
 				{
 					if (GetComponent<PhotonView>().isMine)
 					{
-						GetComponent<PhotonView>().RPC ("SwitchWeapon",PhotonTargets.AllBuffered, -1);
+						GetComponent<PhotonView>().RPC ("SwitchWeapon",PhotonTargets.AllBuffered, 0);
 					}
 				}
 			}
@@ -289,7 +289,7 @@ public class InputControl : MonoBehaviour
 		{
 			melee = false;
 		}
-		if (CrossPlatformInputManager.GetButton ("ToggleMovement"))
+		if (CrossPlatformInputManager.GetButtonDown ("ToggleMovement"))
 		{
 			AS_Script.ToggleRun = !AS_Script.ToggleRun;
 		}
@@ -311,7 +311,7 @@ public class InputControl : MonoBehaviour
 					{
 						if (GetComponent<PhotonView>().isMine)
 						{
-							GetComponent<PhotonView>().RPC("SwitchWeapon", PhotonTargets.AllBuffered, -1);
+							GetComponent<PhotonView>().RPC("SwitchWeapon", PhotonTargets.AllBuffered, 0);
 						}
 					}
 				}
@@ -347,8 +347,8 @@ public class InputControl : MonoBehaviour
 		
 		if (!aim && anim.GetFloat ("BZWep") == 0)
 		{
-			int ID1 = 1;
-			int ID2 = -1;
+			int ID1 = Weap_Script.WeaponIndex + 1;
+			int ID2 = Weap_Script.WeaponIndex - 1;
 			if (!GetComponent<PhotonView>())
 			{
 				
@@ -455,7 +455,7 @@ public class InputControl : MonoBehaviour
 
 	public void UseHealthPack(){
 		if (IsHealthPack) {
-			if (Health_Script.maxHealth - Health_Script.health >= healthInPack) {
+			if (Health_Script.health < Health_Script.maxHealth) {
 				UI.ShowMessage (" Health Pack ", "One Health Pack Add", true);
 				HealthPackDetail.amount--;
 				Health_Script.UpdateHealth (healthInPack);
@@ -516,7 +516,7 @@ public class InputControl : MonoBehaviour
 					GameController.Instance.inputControl.AssignInput = true;
 				}
 			} else {
-				current -= Time.deltaTime * useRatio * forward;
+				current = Mathf.Min (current - Time.deltaTime * useRatio * forward, max);
 				if (current < 0) {
 					isUpdating = true;
 					GameController.Instance.inputControl.ControlsPaused ();

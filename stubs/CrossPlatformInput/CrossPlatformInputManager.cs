@@ -81,7 +81,8 @@ namespace UnityStandardAssets.CrossPlatformInput
         }
 
         /// <summary>
-        /// Releases the button.
+        /// Releases the button. A press whose frame has come is spent, so it never reads as down again,
+        /// even when the host's frame count starts over.
         /// </summary>
         public static void SetButtonUp(string name)
         {
@@ -89,6 +90,10 @@ namespace UnityStandardAssets.CrossPlatformInput
             if (buttons.TryGetValue(name, out button))
             {
                 button.pressed = false;
+                if (button.downFrame <= Time.frameCount)
+                {
+                    button.downFrame = -1;
+                }
             }
         }
         #endregion

@@ -79,5 +79,163 @@ namespace Game.Tests
         }
 
         #endregion
+
+        #region Controls
+
+        [Fact]
+        public void TouchControlsMoveSprintAimFireZoomAndSwitchWeapons()
+        {
+            GameController gc = Play();
+            GameObject player = gc.mainPlayer;
+            AnimStates states = player.GetComponent<AnimStates>();
+            WeaponControl weapons = player.GetComponent<WeaponControl>();
+            UIControl ui = player.GetComponent<UIControl>();
+            Assert.Equal("30", ui.Ammo.text);
+            Assert.Equal("300/300", ui.Get<ProgressUI>("healthUI").Get<Text>("progressText").text);
+
+            CrossPlatformInputManager.SetAxis("Vertical", 0.5f);
+            Host.Frame();
+            Assert.Equal(0.5f, player.GetComponent<Animator>().GetFloat("Speed"));
+            Assert.False(states.Sprint);
+
+            CrossPlatformInputManager.SetButtonDown("Sprint");
+            Host.RunFrames(2);
+            Assert.True(states.Sprint);
+            Assert.True(player.GetComponent<InputControl>().sprintButton.GetChild(0).gameObject.activeSelf);
+            CrossPlatformInputManager.SetButtonUp("Sprint");
+            CrossPlatformInputManager.SetButtonDown("Sprint");
+            Host.RunFrames(2);
+            Assert.False(states.Sprint);
+
+            CrossPlatformInputManager.SetButtonDown("Fire1");
+            Host.RunFrames(4);
+            Assert.True(states.Aiming);
+            Assert.False(states.Firing);
+            Host.RunFrames(2);
+            Assert.True(states.Firing);
+            CrossPlatformInputManager.SetButtonUp("Fire1");
+            Host.Frame();
+            Assert.False(states.Aiming);
+            Assert.False(states.Firing);
+
+            CrossPlatformInputManager.SetButtonDown("Zoom");
+            Host.RunFrames(2);
+            Assert.True(states.Aiming && states.Zooming);
+            Assert.False(ui.Crosshair.gameObject.activeSelf);
+            CrossPlatformInputManager.SetButtonUp("Zoom");
+            CrossPlatformInputManager.SetButtonDown("Zoom");
+            Host.Frame();
+            Assert.False(states.Zooming);
+
+            CrossPlatformInputManager.SetButtonDown("NextWeapon");
+            Host.Frame();
+            Assert.Equal(2, weapons.WeaponIndex);
+            Assert.True(weapons.CurrentWeapon.gameObject.activeSelf);
+            CrossPlatformInputManager.SetButtonDown("Melee");
+            Host.Frame();
+            Assert.Equal(InventoryType.Knife, weapons.CurrentWeapon.ivType);
+            Assert.True(states.Fighting);
+
+            InputControl input = player.GetComponent<InputControl>();
+            input.autoFireButton.onClick.Invoke();
+            Assert.True(input.AutoFire);
+            Assert.Equal("Auto Fire", input.autoFireButton.GetComponentInChildren<Text>().text);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void HoldingToggleMovementSwitchesToRunningOnce()
+        {
+            AnimStates states = Play().mainPlayer.GetComponent<AnimStates>();
+            CrossPlatformInputManager.SetAxis("Vertical", 0.4f);
+            CrossPlatformInputManager.SetButtonDown("ToggleMovement");
+            Host.RunFrames(4);
+
+            Assert.True(states.ToggleRun);
+            Assert.Equal(0.8f, states.Speed, 3);
+        }
+
+        [Fact]
+        public void WalkingBackwardsKeepsStaminaAtItsMaximum()
+        {
+            InputControl input = Play().mainPlayer.GetComponent<InputControl>();
+            CrossPlatformInputManager.SetAxis("Vertical", -1f);
+            Host.RunSeconds(1f);
+
+            Assert.Equal(100f, input.Get<object>("stamina").Get<float>("current"));
+        }
+
+        [Fact]
+        public void HealthPackHealsLostHealthAndWhenNoneIsLeftOffersOne()
+        {
+            GameController gc = Play(2);
+            Health health = gc.mainPlayer.GetComponent<Health>();
+            Button pack = gc.mainPlayer.GetComponent<InputControl>().Get<Button>("HealthPackButton");
+            health.TakeDamage(30f);
+
+            pack.onClick.Invoke();
+            Assert.Equal(100f, health.health);
+            Assert.Equal("00", pack.GetComponentInChildren<Text>().text);
+            Assert.Equal("One Health Pack Add", UI.Get<Text>("msgText").text);
+
+            pack.onClick.Invoke();
+            Assert.True(gc.cPurchase.gameObject.activeSelf);
+            Assert.Equal("Health", gc.cPurchase.Get<Text>("Name").text);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void WallsLaddersAndLedgesDriveCoverClimbingAndParkour()
+        {
+            GameObject player = Play().mainPlayer;
+            AnimStates states = player.GetComponent<AnimStates>();
+            Animator anim = player.GetComponent<Animator>();
+            player.GetComponent<CoverSystemControl>().CastLayer = 1;
+            BoxCollider wall = SceneKit.Make<BoxCollider>("Wall");
+            wall.transform.position = new Vector3(10f, 0f, 5.3f);
+            wall.size = new Vector3(4f, 2f, 0.2f);
+            Host.Frame();
+            Assert.True(states.InCover);
+            Assert.True(anim.GetBool("StartCover") && anim.GetBool("CoverFull"));
+
+            CrossPlatformInputManager.SetAxis("Mouse X", 180f);
+            Host.Frame();
+            CrossPlatformInputManager.SetAxis("Mouse X", 0f);
+            Host.RunFrames(2);
+            Assert.False(states.allowFire);
+            CrossPlatformInputManager.SetAxis("Vertical", 1f);
+            Host.RunFrames(3);
+            Assert.False(states.InCover);
+            Assert.True(anim.GetBool("ExitCover"));
+            CrossPlatformInputManager.SetAxis("Vertical", 0f);
+
+            var hitbox = SceneKit.Make<Hitmark>("Hitbox", player.transform);
+            hitbox.HealthScript = player.GetComponent<Health>();
+            hitbox.Add<BoxCollider>();
+            var bottom = SceneKit.Make<LaddeTriggers>("LadderBottom");
+            bottom.Starter = true;
+            bottom.LadderPos = SceneKit.Make("LadderPos").transform;
+            bottom.LadderPos.position = new Vector3(20f, 0f, 8f);
+            CrossPlatformInputManager.SetButtonDown("Interact");
+            Host.Frame();
+            bottom.SendMessage("OnTriggerStay", hitbox.GetComponent<Collider>());
+            Host.Frame();
+            Assert.Equal(new Vector3(20f, 0f, 8f), player.transform.position);
+            Assert.True(anim.GetBool("LadderStart"));
+            SceneKit.Make<LaddeTriggers>("LadderTop").SendMessage("OnTriggerEnter", hitbox.GetComponent<Collider>());
+            Assert.False(player.GetComponent<LadderControl>().isClimbing);
+            Assert.True(anim.GetBool("LadderExit"));
+
+            var parkour = player.AddComponent<ParkourDetecter>().Fill();
+            parkour.ParkourDetectorJump.rotation = Quaternion.Euler(90f, 0f, 0f);
+            wall.transform.position = new Vector3(20f, 0f, 8.3f);
+            wall.tag = "Parkour";
+            CrossPlatformInputManager.SetButtonDown("Climb");
+            Host.Frame();
+            Assert.True(parkour.PLow && states.Falling);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        #endregion
     }
 }
