@@ -1,6 +1,7 @@
 // Stand-in for Unity's animation system: Animator, AnimatorStateInfo, StateMachineBehaviour and the IK
-// and target-matching types. No clip is played: the Animator keeps its parameters and current state name
-// so they can be read back; IK and target matching have no effect. Unity itself is not on these machines.
+// and target-matching types. No clip is played: the Animator keeps its parameters, current state name and
+// IK position goals so they can be read back; IK rotation, look-at and target matching have no effect.
+// Unity itself is not on these machines.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -47,6 +48,8 @@ namespace UnityEngine
         private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         private readonly Dictionary<string, int> ints = new Dictionary<string, int>();
         private string stateName;
+        private readonly Dictionary<AvatarIKGoal, Vector3> ikPositions = new Dictionary<AvatarIKGoal, Vector3>();
+        private readonly Dictionary<AvatarIKGoal, float> ikPositionWeights = new Dictionary<AvatarIKGoal, float>();
 
         public float speed { get; set; } = 1f;
 
@@ -75,7 +78,7 @@ namespace UnityEngine
 
         #endregion
 
-        #region IK and target matching (no effect: nothing is animated)
+        #region IK and target matching (nothing is animated: position goals are only kept)
 
         public void MatchTarget(Vector3 matchPosition, Quaternion matchRotation, AvatarTarget targetBodyPart, MatchTargetWeightMask weightMask, float startNormalizedTime, float targetNormalizedTime)
         {
@@ -89,17 +92,17 @@ namespace UnityEngine
         {
         }
 
-        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition)
-        {
-        }
+        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) => ikPositions[goal] = goalPosition;
+
+        public Vector3 GetIKPosition(AvatarIKGoal goal) => ikPositions.TryGetValue(goal, out Vector3 position) ? position : Vector3.zero;
 
         public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation)
         {
         }
 
-        public void SetIKPositionWeight(AvatarIKGoal goal, float value)
-        {
-        }
+        public void SetIKPositionWeight(AvatarIKGoal goal, float value) => ikPositionWeights[goal] = value;
+
+        public float GetIKPositionWeight(AvatarIKGoal goal) => ikPositionWeights.TryGetValue(goal, out float weight) ? weight : 0f;
 
         public void SetIKRotationWeight(AvatarIKGoal goal, float value)
         {

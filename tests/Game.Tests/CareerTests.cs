@@ -185,7 +185,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WallsLaddersAndLedgesDriveCoverClimbingAndParkour()
+        public void WallsLaddersLedgesAndHandTargetsDriveThePlayerBody()
         {
             GameObject player = Play().mainPlayer;
             AnimStates states = player.GetComponent<AnimStates>();
@@ -233,6 +233,92 @@ namespace Game.Tests
             CrossPlatformInputManager.SetButtonDown("Climb");
             Host.Frame();
             Assert.True(parkour.PLow && states.Falling);
+
+            var ik = player.AddComponent<IKControl>();
+            ik.ikActive = true;
+            ik.rightHandObj = bottom.LadderPos;
+            Host.Frame();
+            ik.Call("OnAnimatorIK");
+            Assert.Equal(new Vector3(20f, 0f, 8f), anim.GetIKPosition(AvatarIKGoal.RightHand));
+            ik.ikActive = false;
+            ik.Call("OnAnimatorIK");
+            Assert.Equal(0f, anim.GetIKPositionWeight(AvatarIKGoal.RightHand));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        #endregion
+
+        #region Offers
+
+        [Fact]
+        public void RunningOutOfStaminaOffersADrinkThatTheVideoGivesAndApplies()
+        {
+            GameController gc = Play();
+            InputControl input = gc.mainPlayer.GetComponent<InputControl>();
+            Details drinks = Generic.Instance.ivDetail.getCurrentDetail(InventoryType.Drinks);
+            drinks.isDirectApply = true;
+            object stamina = input.Get<object>("stamina").Set("current", 0.01f);
+            CrossPlatformInputManager.SetAxis("Vertical", 1f);
+            Host.RunFrames(2);
+            CrossPlatformInputManager.SetAxis("Vertical", 0f);
+            Assert.False(input.AssignInput);
+            var offer = InstantPurchase.Instance.Get<InstantPurchaseItem>("instantItem");
+            Assert.True(offer.gameObject.activeSelf);
+            Assert.Equal("Collect Drinks", offer.Get<Text>("title").text);
+
+            offer.PositveButtonClick();
+            Host.RunFrames(2);
+
+            Assert.False(offer.gameObject.activeSelf);
+            Assert.True(input.AssignInput);
+            Assert.Equal(100f, stamina.Get<float>("current"));
+            Assert.Equal(1f, drinks.amount);
+            Assert.True(gc.mainPlayer.GetComponent<Animator>().GetBool("Drink"));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void DiscountedItemOfferGoesFromAnUnpaidPurchaseToTheVideo()
+        {
+            Play();
+            Details awp = Generic.Instance.ivDetail.getCurrentDetail(InventoryType.AWP);
+            InstantPurchase.Instance.Show(InventoryType.AWP, 0f);
+            Host.Frame();
+            var offer = InstantPurchase.Instance.Get<InstantPurchaseItem>("instantItem");
+            Assert.Equal("BUY", offer.Get<Text>("postiveButtonText").text);
+
+            offer.PositveButtonClick();
+            Assert.False(awp.purchased);
+            offer.NegativeButtonClick();
+            Assert.Equal("Watch Video", offer.Get<Text>("postiveButtonText").text);
+            offer.PositveButtonClick();
+
+            Assert.True(awp.picked);
+            Assert.Equal(1f, awp.amount);
+            Assert.False(offer.gameObject.activeSelf);
+            Assert.Equal("AWP", UI.Get<Text>("msgTitle").text);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Theory]
+        [InlineData(100, "Not enough cash", false)]
+        [InlineData(1000, "Amount 01", true)]
+        public void DecliningTheVideoOffersTheSelectedItemForCash(int cash, string message, bool bought)
+        {
+            PlayerPrefs.SetInt("GameCash", cash);
+            GameController gc = Play(2, gun: InventoryType.AR);
+            gc.cPurchase.NegativeButtonClick();
+            InstantPurchase.Instance.Show(InventoryType.AR, 0f);
+            Host.Frame();
+            InstantPurchase.Instance.Get<InstantPurchaseItem>("instantItem").NegativeButtonClick();
+            Button buy = InventorySystem.Instance.SelectedInventory.Get<Button>("buyCashButton");
+            Assert.True(buy.gameObject.activeSelf);
+
+            buy.onClick.Invoke();
+
+            Assert.Equal(message, UI.Get<Text>("msgText").text);
+            Assert.Equal(bought, Generic.Instance.ivDetail.getCurrentDetail(InventoryType.AR).purchased);
+            Assert.Equal(bought ? 500 : 100, Generic.Instance.Cash);
             Assert.Empty(Host.Exceptions);
         }
 
