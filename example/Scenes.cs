@@ -194,7 +194,11 @@ namespace Example
                 System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).FieldType);
             foreach (object group in groups) uiList.Add(group);
             ui.Set("_UIList", uiList).Fill();
-            panels[GamePlayUI.Type.MissionComplete].Add<Belderix.GamePlay.MissionCompleted>().Fill();
+            panels[GamePlayUI.Type.MissionComplete].Add<Belderix.GamePlay.MissionCompleted>().Fill().Add<Image>();
+            foreach (ScreenIndicator.Indicator side in player.AddComponent<ScreenIndicator>().Get<List<ScreenIndicator.Indicator>>("indicators"))
+            {
+                side.screenImage = Make(side.name + "Hit", ui.transform, false);
+            }
             panels[GamePlayUI.Type.MissionFail].Add<Belderix.GamePlay.MissionFailed>().Fill();
             panels[GamePlayUI.Type.GamePaused].Add<Belderix.GamePlay.Paused>().Fill();
             panels[GamePlayUI.Type.GameEnd].Add<GameEnd>().Fill();

@@ -32,6 +32,7 @@ public class Health : MonoBehaviour {
             IsPlayer = true;
             anim = GetComponent<Animator>();
             ui = GetComponent<UIControl>();
+            Generic.Instance.gameData.playerInfo.IsDied = false;
             // Mission 1 triples starting health, so 100 becomes 300. maxHealth is taken
             // afterwards, so percentages use 300.
             if (Generic.Instance.gameData.SelectedMission.No == 1)
@@ -98,7 +99,7 @@ public class Health : MonoBehaviour {
             }
 
             if (health < 1) {
-                Generic.Instance.gameData.playerInfo.IsDied = true;
+                if (IsPlayer) Generic.Instance.gameData.playerInfo.IsDied = true;
                 alive = false;
             }
 
@@ -159,6 +160,7 @@ public class Health : MonoBehaviour {
     public void Respawn() {
         health = maxHealth;
         alive = true;
+        Generic.Instance.gameData.playerInfo.IsDied = false;
         anim.SetTrigger("Reset");
     }
 

@@ -248,6 +248,130 @@ namespace Game.Tests
 
         #endregion
 
+        #region Damage and death
+
+        [Fact]
+        public void HitsLowerHealthFlashAndPointToTheShooter()
+        {
+            GameController gc = Play(2);
+            Health health = gc.mainPlayer.GetComponent<Health>();
+            var shooter = SceneKit.Make("Shooter").transform;
+            shooter.position = new Vector3(25f, 0f, 5f);
+            var bot = SceneKit.Make<Belderix.BattleRoyal.AI>("Bot").Fill();
+            bot.transform.position = new Vector3(21f, 0f, -5f);
+
+            health.TakeDamage(5f);
+            health.TakeDamage(new Hitmark.Damage { value = 5f, enemyTransfom = shooter });
+            Host.Frame();
+            Assert.Equal(90f, health.health);
+            Assert.Equal("90/100", gc.mainPlayer.GetComponent<UIControl>().Get<ProgressUI>("healthUI").Get<Text>("progressText").text);
+            Assert.Equal(health.flashColour, health.Get<Image>("HitEffect").color);
+            Assert.NotNull(GameObject.Find("RightHit"));
+
+            health.TakeDamage(new CharacterDB.Damage { value = 5f, enemy = bot });
+            Assert.Equal(85f, health.health);
+            Assert.Null(GameObject.Find("RightHit"));
+            Assert.NotNull(GameObject.Find("BackHit"));
+            Assert.True(gc.cPurchase.gameObject.activeSelf);
+            gc.cPurchase.NegativeButtonClick();
+            Host.RunSeconds(3.1f);
+            Assert.Null(GameObject.Find("RightHit"));
+            Assert.Null(GameObject.Find("BackHit"));
+            Assert.True(health.Get<Image>("HitEffect").color.a < 0.01f);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void DeathCountsDownAndAWatchedVideoRevivesAtTheMissionStart()
+        {
+            GameController gc = Play(2);
+            Health health = gc.mainPlayer.GetComponent<Health>();
+            gc.mainPlayer.transform.position = new Vector3(50f, 0f, 50f);
+            health.TakeDamage(150f);
+            gc.cPurchase.NegativeButtonClick();
+            Host.RunSeconds(1f);
+            GoingToDie dying = gc.Get<GoingToDie>("goingToDie");
+            Assert.True(dying.gameObject.activeSelf);
+            Assert.Equal("9", dying.Get<Text>("Timer").text);
+            Assert.True(Generic.Instance.gameData.playerInfo.IsDied);
+
+            dying.Get<Button>("watchVideo").onClick.Invoke();
+            Host.RunSeconds(1f);
+
+            Assert.False(dying.gameObject.activeSelf);
+            Assert.Equal(new Vector3(20f, 0f, 5f), gc.mainPlayer.transform.position);
+            Assert.True(health.alive);
+            Assert.Equal(100f, health.health);
+            Assert.False(Generic.Instance.gameData.playerInfo.IsDied);
+            Host.RunSeconds(10f);
+            Assert.False(gc.Get<bool>("IsGameEnd"));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void ARevivePackRevivesAndIsSpent()
+        {
+            PlayerPrefs.SetInt("RevivePack", 2);
+            GameController gc = Play(2);
+            gc.mainPlayer.GetComponent<Health>().TakeDamage(150f);
+            gc.cPurchase.NegativeButtonClick();
+            Host.Frame();
+            GoingToDie dying = gc.Get<GoingToDie>("goingToDie");
+            Assert.False(dying.Get<Button>("watchVideo").gameObject.activeSelf);
+
+            dying.Get<Button>("reviveBtn").onClick.Invoke();
+            dying.Get<Button>("reviveBtn").onClick.Invoke();
+            Host.RunSeconds(1f);
+
+            Assert.Equal(1, Generic.Instance.RevivePack);
+            Assert.True(gc.mainPlayer.GetComponent<Health>().alive);
+        }
+
+        [Theory]
+        [InlineData(0)]
+        [InlineData(1)]
+        public void WhenTheCountdownRunsOutTheMissionFailsAfterAnyRevivePackOffer(int packs)
+        {
+            PlayerPrefs.SetInt("RevivePack", packs);
+            GameController gc = Play(2);
+            gc.rPurchase.Set("items", new System.Collections.Generic.List<RevivePurchase.Item> { new RevivePurchase.Item { title = "Revive x3", sku = "revive_3", defaultPrice = 0.99f, reward = 3 } });
+            gc.mainPlayer.GetComponent<Health>().TakeDamage(150f);
+            gc.cPurchase.NegativeButtonClick();
+            Host.RunSeconds(10.5f);
+
+            Assert.Equal(packs == 0, gc.rPurchase.gameObject.activeSelf);
+            if (packs == 0)
+            {
+                ReviveItem item = gc.rPurchase.GetComponentInChildren<ReviveItem>();
+                Assert.Equal("$0.99", item.Get<Text>("priceText").text);
+                item.Buy();
+                Assert.Equal(0, Generic.Instance.RevivePack);
+                gc.rPurchase.OnBackButtonClick();
+            }
+            Host.RunSeconds(2f);
+            Assert.True(Panel(GamePlayUI.Type.MissionFail).activeSelf);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void AnEnemyKilledLeavesThePlayerRecordedAlive()
+        {
+            Play();
+            Animator model = SceneKit.Make<Animator>("EnemyModel");
+            Health enemy = SceneKit.Make<Health>("Enemy");
+            enemy.Add<TDKAI_Brain>().Player = model.gameObject;
+            enemy.alive = true;
+            Host.Frame();
+
+            enemy.TakeDamage(200f);
+            Host.Frame();
+
+            Assert.True(model.GetBool("Dead"));
+            Assert.False(Generic.Instance.gameData.playerInfo.IsDied);
+        }
+
+        #endregion
+
         #region Offers
 
         [Fact]
