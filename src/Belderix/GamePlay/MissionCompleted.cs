@@ -229,6 +229,7 @@ namespace Belderix.GamePlay
             if (_result == RewardVideoResults.RewardVideoShowSucceeded && _rewardType == RewardType.Cash)
             {
                 GameBox_NegativeClick();
+                doubleReward.gameObject.SetActive(false);
                 Generic.Instance.Cash = currentMission.Cash;
                 cash.text = (currentMission.Cash * 2).ToString("00");
                 AdsManager.Instance.CustomEvent("Double_Reward_Completed");

@@ -23,14 +23,17 @@ namespace Belderix.GamePlay
         {
             if (resumeButton)
             {
+                resumeButton.onClick.RemoveAllListeners();
                 resumeButton.onClick.AddListener(() => OnResumeButtonClick());
             }
             if (homeButton)
             {
+                homeButton.onClick.RemoveAllListeners();
                 homeButton.onClick.AddListener(() => OnHomeButtonClick());
             }
             if (replayButton)
             {
+                replayButton.onClick.RemoveAllListeners();
                 replayButton.onClick.AddListener(() => OnReplayButtonClick());
             }
             SetSound();
@@ -102,7 +105,7 @@ namespace Belderix.GamePlay
         {
             soundImage.sprite = menuManager.getSoundIcon(menuManager.IsSoundOn);
             soundImage.SetNativeSize();
-            AudioListener.pause = menuManager.IsSoundOn;
+            AudioListener.pause = !menuManager.IsSoundOn;
             AudioListener.volume = menuManager.SoundVolume;
             SoundController.Instance.PlaySound(SoundController.SoundType.Click);
         }
