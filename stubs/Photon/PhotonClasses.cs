@@ -58,6 +58,17 @@ public class PhotonStream
         this.write = write;
     }
 
+    /// <summary>
+    /// A stream holding values received from the network, to be read in order.
+    /// </summary>
+    public PhotonStream(bool write, object[] incomingData) : this(write)
+    {
+        foreach (object value in incomingData)
+        {
+            data.Enqueue(value);
+        }
+    }
+
     public bool isWriting
     {
         get
@@ -88,5 +99,13 @@ public class PhotonStream
     public object ReceiveNext()
     {
         return data.Dequeue();
+    }
+
+    /// <summary>
+    /// The values in the stream, oldest first: what is sent to the other clients.
+    /// </summary>
+    public object[] ToArray()
+    {
+        return data.ToArray();
     }
 }

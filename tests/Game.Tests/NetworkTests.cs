@@ -1,0 +1,82 @@
+using Belderix;
+using Example;
+using UnityEngine;
+using UnityStandardAssets.CrossPlatformInput;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Online play through the Photon stand-in: state sync, the player's RPCs and cars.</summary>
+    public class NetworkTests : GameTest
+    {
+        [Fact]
+        public void OnlinePlayerSyncsItsStateAndItsRpcsReachTheirMethods()
+        {
+            GameObject player = CareerTests.Play().mainPlayer;
+            player.AddComponent<ParkourDetecter>().Fill();
+            player.AddComponent<PhotonView>();
+            player.AddComponent<BoxCollider>();
+            var net = player.AddComponent<PlayerNetworkControl>();
+            net.AS_Scripts = player.GetComponent<AnimStates>();
+            WeaponControl weapons = player.GetComponent<WeaponControl>();
+            Health health = player.GetComponent<Health>();
+
+            CrossPlatformInputManager.SetButtonDown("NextWeapon");
+            Host.Frame();
+            CrossPlatformInputManager.SetButtonUp("NextWeapon");
+            Assert.Equal(2, weapons.WeaponIndex);
+            CrossPlatformInputManager.SetButtonDown("Melee");
+            Host.Frame();
+            CrossPlatformInputManager.SetButtonUp("Melee");
+            Assert.Equal(0, weapons.WeaponIndex);
+            Assert.True(weapons.CurrentWeapon.gameObject.activeSelf);
+
+            var sent = new PhotonStream(true);
+            net.Call("OnPhotonSerializeView", sent, new PhotonMessageInfo());
+            Assert.Equal(new object[] { 0, 0f, 0f, 0f, false, true }, sent.ToArray());
+            net.Call("OnPhotonSerializeView", new PhotonStream(false, new object[] { 2, 0.5f, 0.25f, 0f, true, false }), new PhotonMessageInfo());
+            Assert.Equal(2, net.Get<int>("slot"));
+            Assert.Equal(0.5f, net.Get<float>("SycSpeed"));
+            Assert.True(net.Get<bool>("SycInvincible"));
+
+            weapons.CurrentWeapon.gameObject.AddComponent<PhotonView>();
+            weapons.CurrentWeapon.weaponInfo.AmmoLeft = 3;
+            var crate = SceneKit.Make<Restocker>("AmmoCrate");
+            CrossPlatformInputManager.SetButtonDown("Interact");
+            Host.Frame();
+            crate.SendMessage("OnTriggerStay", player.GetComponent<Collider>());
+            CrossPlatformInputManager.SetButtonUp("Interact");
+            Assert.Equal(weapons.CurrentWeapon.weaponInfo.Totalammo, weapons.CurrentWeapon.weaponInfo.AmmoLeft);
+
+            health.TakeDamage(100f);
+            var medic = SceneKit.Make<Restocker>("Medic");
+            medic.TypeOfRestalk = TypeStock.Health;
+            medic.SendMessage("OnTriggerStay", player.GetComponent<Collider>());
+            Assert.Equal(230f, health.health);
+            SceneKit.Make<ExplosionDeath>("Blast").SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
+            Assert.False(health.alive);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void ADamagedCarBurnsAndThenExplodesOnce()
+        {
+            var car = SceneKit.Make<CarHealth>("Car").Fill();
+            car.health = 100f;
+            PhotonNetwork.PrefabPool[car.Emission.name] = car.Emission;
+            PhotonView view = car.Add<PhotonView>();
+
+            view.RPC("Takedamage", PhotonTargets.AllBuffered, 60f);
+            Host.Frame();
+            Assert.True(car.Fire.activeSelf);
+            Assert.False(car.Exploded);
+            view.RPC("Takedamage", PhotonTargets.AllBuffered, 50f);
+            Host.RunFrames(2);
+
+            Assert.True(car.Exploded);
+            Assert.True(car.BurntSkin.gameObject.activeSelf);
+            Assert.False(car.DefaultSkin.gameObject.activeSelf);
+            Assert.Empty(Host.Exceptions);
+        }
+    }
+}
