@@ -267,6 +267,7 @@ namespace Game.Tests
             Assert.Equal("90/100", gc.mainPlayer.GetComponent<UIControl>().Get<ProgressUI>("healthUI").Get<Text>("progressText").text);
             Assert.Equal(health.flashColour, health.Get<Image>("HitEffect").color);
             Assert.NotNull(GameObject.Find("RightHit"));
+            Assert.Equal(gc.Info_AI[0].name, bot.Get<HealthBar>("healthBar").Get<Text>("nameText").text);
 
             health.TakeDamage(new CharacterDB.Damage { value = 5f, enemy = bot });
             Assert.Equal(85f, health.health);
