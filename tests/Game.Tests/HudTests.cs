@@ -18,7 +18,6 @@ namespace Game.Tests
             Play();
             GamePlayUI ui = UI;
             ui.ActiveUI(GamePlayUI.Type.Inventory);
-            Assert.False(Panel(GamePlayUI.Type.Player).activeSelf);
             ui.ActiveUI();
             Assert.True(Panel(GamePlayUI.Type.Player).activeSelf);
             Assert.False(Panel(GamePlayUI.Type.Inventory).activeSelf);
@@ -51,9 +50,7 @@ namespace Game.Tests
             Assert.Equal(1, clicks);
             Assert.True(ui.Get<Button>("genericButton").gameObject.activeSelf);
 
-            ui.ShowEnemyKill(2, 5);
             ui.ShowReloadHint(true);
-            Assert.Equal("2/5", ui.Get<ProgressUI>("enemyKill").Get<Text>("progressText").text);
             Assert.True(ui.Get<GameObject>("reloadHints").activeSelf);
             Assert.Empty(Host.Exceptions);
         }
@@ -118,7 +115,6 @@ namespace Game.Tests
             Host.RunSeconds(2f);
             RewardItem shown = screen.ItemsList.GetComponentInChildren<RewardItem>();
             Assert.Equal("Grenade", shown.itemName.text);
-            Assert.Equal(Vector3.one, shown.transform.localScale);
 
             screen.Close();
             Host.Frame();

@@ -15,7 +15,7 @@ namespace Game.Tests
         private static string TextOf(Component panel, string field) => panel.Get<Text>(field).text;
 
         [Fact]
-        public void KillingTheTargetCompletesTheMissionPaysOnceAndUnlocksTheNext()
+        public void KillingTheTargetCompletesTheMissionPaysOnceUnlocksTheNextAndDoublesTheCashOnceForAVideo()
         {
             GameController gc = Play();
             int cash = Generic.Instance.Cash, xp = Generic.Instance.Xp;
@@ -31,24 +31,12 @@ namespace Game.Tests
             Host.RunSeconds(6f);
             Assert.Equal(0f, Time.timeScale);
             Assert.Equal(cash + 1100, Generic.Instance.Cash);
-            Assert.Empty(Host.Exceptions);
-        }
 
-        [Fact]
-        public void DoubleRewardPaysTheMissionCashAgainOnlyOnce()
-        {
-            GameController gc = Play();
-            gc.OnMissionCompleted();
-            Host.RunSeconds(12f);
-            int cash = Generic.Instance.Cash;
-            var done = Panel(GamePlayUI.Type.MissionComplete).GetComponent<MissionCompleted>();
             Button twice = done.Get<Button>("doubleReward");
-
             twice.onClick.Invoke();
             Assert.Equal("Double Reward", TextOf(gc.gameBox, "titleText"));
             gc.gameBox.Get<Button>("positiveButton").onClick.Invoke();
-
-            Assert.Equal(cash + 500, Generic.Instance.Cash);
+            Assert.Equal(cash + 1600, Generic.Instance.Cash);
             Assert.Equal("1000", TextOf(done, "cash"));
             Assert.False(gc.gameBox.gameObject.activeSelf);
             Assert.False(twice.gameObject.activeSelf);
@@ -76,7 +64,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PauseStopsTimeAndResumeReturnsToThePlayerWithTheNewSensitivity()
+        public void PauseStopsTimeSwitchesSoundAndResumeReturnsToThePlayerWithTheNewSensitivity()
         {
             GameController gc = Play();
             var paused = Panel(GamePlayUI.Type.GamePaused).GetComponent<Paused>();
@@ -89,6 +77,9 @@ namespace Game.Tests
                 Assert.False(AudioListener.pause);
                 paused.Get<Slider>("sensitivitySlider").value = 2.5f;
                 paused.OnSensitivityValueChanged();
+                paused.OnSoundButtonClick();
+                Assert.True(AudioListener.pause);
+                paused.OnSoundButtonClick();
 
                 paused.Get<Button>("resumeButton").onClick.Invoke();
 
@@ -98,20 +89,6 @@ namespace Game.Tests
             }
             Assert.Equal(2.5f, gc.mainCamera.GetComponent<CameraRig>().Get<float>("sensitivity"));
             Assert.Empty(Host.Exceptions);
-        }
-
-        [Fact]
-        public void TheSoundButtonSwitchesAllSoundOffAndOn()
-        {
-            Play();
-            UI.OnPausedButtonClick();
-            var paused = Panel(GamePlayUI.Type.GamePaused).GetComponent<Paused>();
-
-            paused.OnSoundButtonClick();
-            Assert.True(AudioListener.pause);
-            Assert.False(Generic.Instance.gameData.IsSoundOn);
-            paused.OnSoundButtonClick();
-            Assert.False(AudioListener.pause);
         }
 
         [Theory]

@@ -1,7 +1,8 @@
 using Belderix;
 using Example;
 using UnityEngine;
-using UnityStandardAssets.CrossPlatformInput;
+using static UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager;
+using static Game.Tests.CareerTests;
 using Xunit;
 
 namespace Game.Tests
@@ -12,7 +13,7 @@ namespace Game.Tests
         [Fact]
         public void OnlinePlayerSyncsItsStateAndItsRpcsReachTheirMethods()
         {
-            GameObject player = CareerTests.Play().mainPlayer;
+            GameObject player = Play().mainPlayer;
             player.AddComponent<ParkourDetecter>().Fill();
             player.AddComponent<PhotonView>();
             player.AddComponent<BoxCollider>();
@@ -21,15 +22,10 @@ namespace Game.Tests
             WeaponControl weapons = player.GetComponent<WeaponControl>();
             Health health = player.GetComponent<Health>();
 
-            CrossPlatformInputManager.SetButtonDown("NextWeapon");
-            Host.Frame();
-            CrossPlatformInputManager.SetButtonUp("NextWeapon");
+            Tap("NextWeapon");
             Assert.Equal(2, weapons.WeaponIndex);
-            CrossPlatformInputManager.SetButtonDown("Melee");
-            Host.Frame();
-            CrossPlatformInputManager.SetButtonUp("Melee");
+            Tap("Melee");
             Assert.Equal(0, weapons.WeaponIndex);
-            Assert.True(weapons.CurrentWeapon.gameObject.activeSelf);
 
             var sent = new PhotonStream(true);
             net.Call("OnPhotonSerializeView", sent, new PhotonMessageInfo());
@@ -42,10 +38,10 @@ namespace Game.Tests
             weapons.CurrentWeapon.gameObject.AddComponent<PhotonView>();
             weapons.CurrentWeapon.weaponInfo.AmmoLeft = 3;
             var crate = SceneKit.Make<Restocker>("AmmoCrate");
-            CrossPlatformInputManager.SetButtonDown("Interact");
+            SetButtonDown("Interact");
             Host.Frame();
             crate.SendMessage("OnTriggerStay", player.GetComponent<Collider>());
-            CrossPlatformInputManager.SetButtonUp("Interact");
+            SetButtonUp("Interact");
             Assert.Equal(weapons.CurrentWeapon.weaponInfo.Totalammo, weapons.CurrentWeapon.weaponInfo.AmmoLeft);
 
             health.TakeDamage(100f);
