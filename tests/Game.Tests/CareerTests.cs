@@ -388,7 +388,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DiscountedItemOfferGoesFromAnUnpaidPurchaseToTheVideo()
+        public void DiscountedItemOfferGoesFromAnUnpaidPurchaseToTheVideoAndUnlockAllStaysUnpaid()
         {
             Play();
             Details awp = Generic.Instance.ivDetail.getCurrentDetail(InventoryType.AWP);
@@ -404,6 +404,8 @@ namespace Game.Tests
             offer.PositveButtonClick();
 
             Assert.True(awp.picked);
+            offer.PurchaseUnlockAll();
+            Assert.False(Generic.Instance.ivDetail.getCurrentDetail(InventoryType.AR).purchased);
             Assert.False(offer.gameObject.activeSelf);
             Assert.Equal("AWP", UI.Get<Text>("msgTitle").text);
             Assert.Empty(Host.Exceptions);
