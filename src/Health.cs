@@ -99,7 +99,8 @@ public class Health : MonoBehaviour {
             }
 
             if (health < 1) {
-                if (IsPlayer) Generic.Instance.gameData.playerInfo.IsDied = true;
+                if (IsPlayer)
+                    Generic.Instance.gameData.playerInfo.IsDied = true;
                 alive = false;
             }
 

@@ -128,6 +128,9 @@ namespace Game.Tests
             Tap("NextWeapon");
             Assert.Equal(2, weapons.WeaponIndex);
             Assert.True(weapons.CurrentWeapon.gameObject.activeSelf);
+            Tap("NextWeapon");
+            Assert.Equal(0, weapons.WeaponIndex);
+            Tap("NextWeapon");
             SetButtonDown("Melee");
             Host.Frame();
             Assert.Equal(InventoryType.Knife, weapons.CurrentWeapon.ivType);
