@@ -159,12 +159,18 @@ namespace Example
                 weapons.Add(weapon);
             }
             player.AddComponent<WeaponControl>().Set("weapons", weapons).Set("WeaponIndex", 1);
-            player.AddComponent<Health>().Fill();
+            player.AddComponent<Health>().Fill().alive = true;
             player.AddComponent<GlobalVars>().Set("cam", rig).Set("Mcamera", camera);
             player.AddComponent<UIControl>().Fill();
             player.AddComponent<CoverSystemControl>().Fill();
+            player.AddComponent<LadderControl>();
+            player.AddComponent<Limiter>().Fill();
             var input = player.AddComponent<InputControl>().Fill();
+            input.AssignInput = true;
             Make<Text>("Count", input.Get<Button>("HealthPackButton").transform);
+            Make("On", input.sprintButton);
+            foreach (string part in new[] { "Manual", "Auto" }) Make(part, input.autoFireButton.transform, false);
+            Make<Text>("Mode", input.autoFireButton.transform);
             gc.mainPlayer = player;
             var body = player.AddComponent<BoxCollider>();
             body.center = new Vector3(0f, 1f, 0f);
@@ -212,8 +218,8 @@ namespace Example
                 System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).FieldType);
             foreach (object group in groups) uiList.Add(group);
             ui.Set("_UIList", uiList).Fill();
-            indicators.ForEach(indicator => indicator.screenImage = Make("Hit " + indicator.name, ui.transform, false));
-            panels[GamePlayUI.Type.MissionComplete].Add<Belderix.GamePlay.MissionCompleted>().Fill();
+            indicators.ForEach(indicator => indicator.screenImage = Make(indicator.name + "Hit", ui.transform, false));
+            panels[GamePlayUI.Type.MissionComplete].Add<Belderix.GamePlay.MissionCompleted>().Fill().Add<Image>();
             panels[GamePlayUI.Type.MissionFail].Add<Belderix.GamePlay.MissionFailed>().Fill();
             panels[GamePlayUI.Type.GamePaused].Add<Belderix.GamePlay.Paused>().Fill();
             var end = panels[GamePlayUI.Type.GameEnd].Add<GameEnd>().Fill();
@@ -257,8 +263,9 @@ namespace Example
             Make<ScreenFader>("ScreenFader").Fill().Add<CanvasGroup>();
             Make<Belderix.Achievements.AchievementsManager>("Achievements");
             Make<InventorySystem>("InventorySystem").Fill();
-            Make<Belderix.Inventory.InstantPurchase>("InstantPurchase", ui.transform, false).Fill();
+            Make<Belderix.Inventory.InstantPurchase>("InstantPurchase", ui.transform).Fill().Get<Belderix.Inventory.InstantPurchaseItem>("instantItem").Add<Animator>();
             var step = new GameTutorial.Step { type = GameTutorial.StepType.Controls, panel = ui.Get<CanvasRenderer>("controlsDialog").gameObject };
+            step.panel.SetActive(false);
             Make<GameTutorial>("Tutorial").Set("steps", new List<GameTutorial.Step> { step });
             Make<Ralnetia.OffScreenIndicator>("OffScreenIndicator");
             Make<bl_MiniMap>("MiniMap");
