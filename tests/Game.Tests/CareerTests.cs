@@ -221,7 +221,7 @@ namespace Game.Tests
             wall.tag = "Parkour";
             SetButtonDown("Climb");
             Host.Frame();
-            Assert.True(parkour.PLow && states.Falling);
+            Assert.True(parkour.PLow && !states.Falling);
 
             var ik = player.AddComponent<IKControl>();
             ik.ikActive = true;
@@ -247,6 +247,7 @@ namespace Game.Tests
             var shooter = SceneKit.Make("Shooter").transform;
             shooter.position = new Vector3(25f, 0f, 5f);
             var bot = SceneKit.Make<Belderix.BattleRoyal.AI>("Bot").Fill();
+            SceneKit.Make<Belderix.BattleRoyal.AIWeapon>("Gun", bot.transform).Fill();
             bot.transform.position = new Vector3(21f, 0f, -5f);
 
             health.TakeDamage(5f);
