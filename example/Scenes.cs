@@ -150,6 +150,7 @@ namespace Example
             player.AddComponent<GlobalVars>().Set("cam", rig).Set("Mcamera", camera);
             player.AddComponent<UIControl>().Fill();
             player.AddComponent<CoverSystemControl>().Fill();
+            player.AddComponent<CollisionDetector>();
             var input = player.AddComponent<InputControl>().Fill();
             Make<Text>("Count", input.Get<Button>("HealthPackButton").transform);
             gc.mainPlayer = player;
@@ -225,6 +226,8 @@ namespace Example
             var step = new GameTutorial.Step { type = GameTutorial.StepType.Controls, panel = ui.Get<CanvasRenderer>("controlsDialog").gameObject };
             Make<GameTutorial>("Tutorial").Set("steps", new List<GameTutorial.Step> { step });
             Make<Ralnetia.OffScreenIndicator>("OffScreenIndicator");
+            var hitMarks = camera.Add<ScreenIndicator>().Get<List<ScreenIndicator.Indicator>>("indicators");
+            foreach (var mark in hitMarks) mark.screenImage = Make(mark.name + "Hit", ui.transform, false);
             Make<bl_MiniMap>("MiniMap");
             gc.Fill();
             gc.gameObject.SetActive(true);

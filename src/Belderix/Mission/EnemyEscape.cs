@@ -166,6 +166,7 @@ namespace Belderix.Mission
         void Death()
         {
             // Stops the agent where it is and completes the mission.
+            StopAllCoroutines();
             anim.SetTrigger("Die");
             agent.isStopped = true;
             agent.speed = 0;

@@ -4,8 +4,7 @@ namespace Belderix.Mission
 {
     /// <summary>
     /// Escape helicopter. Fly takes the pilot aboard and flies to the fly point; if it gets there
-    /// the target has escaped and the mission fails. Destroyed on the way (its ObjectHealth calls
-    /// Death), it kills the pilot with it.
+    /// the target has escaped and the mission fails.
     /// </summary>
     public class HelicopterRemoter : MonoBehaviour
     {
@@ -42,16 +41,6 @@ namespace Belderix.Mission
                 transform.position = flyPoint.position;
                 isFlying = false;
                 GameController.Instance.OnMissionFailed();
-            }
-        }
-
-        //on helicopter destroyed
-        void Death()
-        {
-            isFlying = false;
-            if (pilot)
-            {
-                pilot.SendMessage("Death");
             }
         }
     }

@@ -69,6 +69,7 @@ namespace Belderix.Mission
             }
 
             transform.parent = null;
+            GameController.Instance.gameplayUI.StopTimer();
             if (targetPoint != null)
             {
                 StartCoroutine(Run());
@@ -82,7 +83,6 @@ namespace Belderix.Mission
 
         IEnumerator Run()
         {
-            GameController.Instance.gameplayUI.StopTimer();
             yield return new WaitForSeconds(1f);
             agent.SetDestination(targetPoint.position);
             yield return new WaitForSeconds(0.1f);

@@ -1,0 +1,184 @@
+using System.Collections.Generic;
+using System.Reflection;
+using Belderix;
+using Belderix.Bomb;
+using Belderix.Enum;
+using Belderix.Inventory;
+using Belderix.Mission;
+using Example;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using static Example.SceneKit;
+
+namespace Game.Tests
+{
+    /// <summary>Career mission objectives, each run from its trigger, button or Unity message to the mission's result.</summary>
+    public class ObjectiveTests : GameTest
+    {
+        #region Helpers
+
+        private static GameObject Player => GameController.Instance.mainPlayer;
+        private static GamePlayUI UI => Object.FindObjectOfType<GamePlayUI>();
+        private static Health PlayerHealth => Player.GetComponent<Health>();
+
+        /// <summary>Loads career mission 1; extra adds objects to the scene before it wakes.</summary>
+        private static void Load(System.Action extra = null)
+        {
+            Scenes.Register();
+            MethodInfo gameplay = typeof(Scenes).GetMethod("Gameplay", BindingFlags.NonPublic | BindingFlags.Static);
+            Host.RegisterScene("Gameplay", () =>
+            {
+                Scenes.MakeGeneric();
+                gameplay.Invoke(null, null);
+                extra?.Invoke();
+            });
+            SceneManager.LoadScene("Gameplay");
+            Host.RunFrames(3);
+        }
+
+        private static T Build<T>(System.Func<T> make)
+        {
+            T made = default;
+            Host.Build(() => made = make());
+            return made;
+        }
+
+        /// <summary>An object on a trigger layer with a collider, as the scene places it.</summary>
+        private static T Trigger<T>(string name, IgnoredLayer layer, Vector3 at = default) where T : Component
+        {
+            var t = Make<T>(name);
+            t.gameObject.layer = (int)layer;
+            t.transform.position = at;
+            t.Add<BoxCollider>();
+            return t;
+        }
+
+        private static void Enter(Component trigger, bool enter = true) =>
+            Player.SendMessage(enter ? "OnTriggerEnter" : "OnTriggerExit", trigger.GetComponent<Collider>());
+
+        private static bool Shown(GamePlayUI.Type panel) => GameObject.Find(panel + "UI") != null;
+
+        private static string Message => UI.Get<Text>("msgTitle").text;
+
+        private static int Achievement(Belderix.Achievements.Type type) => PlayerPrefs.GetInt("Achievement_" + type);
+
+        private static Details Item(InventoryType type) => Generic.Instance.ivDetail.getCurrentDetail(type);
+
+        /// <summary>The instant-purchase offer as the scene holds it: active, its pop-up with an animator.</summary>
+        private static Text Offer()
+        {
+            var purchase = UI.transform.Find("InstantPurchase").GetComponent<InstantPurchase>();
+            var item = purchase.Get<InstantPurchaseItem>("instantItem");
+            Host.Build(() =>
+            {
+                if (!item.GetComponent<Animator>()) item.Add<Animator>();
+                purchase.gameObject.SetActive(true);
+            });
+            Host.Frame();
+            return item.Get<Text>("title");
+        }
+
+        #endregion
+
+        #region Hostage
+
+        private static HostageRescue Hostage(float rescueTime) => Build(() =>
+        {
+            var hostage = Trigger<HostageRescue>("Hostage", IgnoredLayer.ShadowTrigger, new Vector3(10f, 0f, 15f));
+            hostage.Add<Animator>();
+            hostage.Add<NavMeshAgent>();
+            return hostage.Set("rescueTime", rescueTime);
+        });
+
+        [Theory]
+        [InlineData(true, GamePlayUI.Type.MissionComplete)]
+        [InlineData(false, GamePlayUI.Type.MissionFail)]
+        public void HostageRescuedBeforeTheTimerRunsOutCompletesTheMission(bool rescue, GamePlayUI.Type result)
+        {
+            Load();
+            HostageRescue hostage = Hostage(10f);
+            Host.RunSeconds(4f);
+            Assert.Equal("00 : 06", UI.Get<Text>("timerText").text);
+
+            if (rescue) Enter(hostage);
+            Host.RunSeconds(8f);
+
+            Assert.True(Shown(result));
+            Assert.Equal(rescue ? 1 : 0, Achievement(Belderix.Achievements.Type.RescueMission));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        #endregion
+
+        #region Escaping target
+
+        private static EnemyEscape Escape(out HelicopterRemoter helicopter, float wait = 2f)
+        {
+            HelicopterRemoter heli = null;
+            var target = Build(() =>
+            {
+                var escape = Make<EnemyEscape>("Target");
+                escape.transform.position = new Vector3(0f, 0f, 20f);
+                escape.Add<ObjectHealth>();
+                escape.Add<Animator>();
+                escape.Add<NavMeshAgent>();
+                var routes = new List<EnemyEscape.Route>();
+                for (int i = 1; i <= 2; i++)
+                {
+                    routes.Add(new EnemyEscape.Route { target = Make("Route " + i).transform, time = wait, movementType = EnemyEscape.MovementType.Run });
+                    routes[i - 1].target.position = new Vector3(0f, 0f, 20f + 4f * i);
+                }
+                heli = Make<HelicopterRemoter>("Helicopter").Set("flyPoint", Make("FlyPoint").transform);
+                heli.transform.position = new Vector3(0f, 0f, 30f);
+                heli.Get<Transform>("flyPoint").position = new Vector3(0f, 50f, 30f);
+                return escape.Set("routes", routes).Set("_Canvas", Make("Canvas", escape.transform).transform)
+                    .Set("distanceText", Make<Text>("Distance", escape.transform)).Set("helicopter", heli);
+            });
+            helicopter = heli;
+            return target;
+        }
+
+        private static void Hit(Component target, float value) =>
+            target.GetComponent<ObjectHealth>().TakeDamage(new CharacterDB.Damage { value = value, weapon = InventoryType.Bomb });
+
+        [Fact]
+        public void EscapingTargetIsInvulnerableUntilTheLastLegThenDiesAndCompletesTheMission()
+        {
+            Load();
+            EnemyEscape target = Escape(out HelicopterRemoter helicopter);
+            Host.RunSeconds(0.5f);
+            Hit(target, 1000f);
+            Host.RunSeconds(1f);
+            Assert.False(Shown(GamePlayUI.Type.MissionComplete));
+
+            Host.RunSeconds(3.5f);
+            Hit(target, 1000f);
+            Host.RunSeconds(5f);
+
+            Assert.True(Shown(GamePlayUI.Type.MissionComplete));
+            Assert.Null(helicopter.pilot);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void EscapingTargetBoardsTheHelicopterAndEscapesFailingTheMission()
+        {
+            Load();
+            EnemyEscape target = Escape(out HelicopterRemoter helicopter);
+            Host.RunSeconds(7f);
+            Assert.Equal(helicopter.transform, target.transform.parent);
+            Assert.Equal("Destroy Helicopter", Message);
+
+            Host.RunSeconds(11f);
+
+            Assert.True(Shown(GamePlayUI.Type.MissionFail));
+            Assert.Equal(new Vector3(0f, 50f, 30f), helicopter.transform.position);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        #endregion
+    }
+}
