@@ -180,5 +180,176 @@ namespace Game.Tests
         }
 
         #endregion
+
+        #region Bombs
+
+        private static readonly AudioClip Beep = AudioClip.Create("Beep", 4410, 1, 44100, false);
+
+        /// <summary>The bomb-planting rig of a bomb mission, with an enemy guard 2.5 units from the bomb spot.</summary>
+        private static BombPlantingController Bombs(out Health guard) => Bombs(out guard, Player.transform.position);
+
+        private static BombPlantingController Bombs(out Health guard, Vector3 bombAt)
+        {
+            Health enemy = null;
+            var controller = Build(() =>
+            {
+                var bomb = Make<PlantedBombBehaviour>("BombPrefab").Set("hitRadius", 5f).Set("hitMask", (LayerMask)(1 << 12)).Fill();
+                bomb.Set("beepSound", Beep).Set("fastBeepSound", Beep);
+                Host.MakePrefab(bomb.gameObject);
+                var rig = Make<BombPlantingController>("BombPlanting").Set("player", Player.transform)
+                    .Set("playerCamera", GameController.Instance.mainCamera).Set("blastBombPrefab", bomb.gameObject).Fill();
+                rig.Get<AnimationEventsReceiver>("eventsReceiver").Add<Animator>();
+                enemy = Make<Health>("Guard");
+                enemy.Add<TDKAI_Brain>().Player = enemy.Add<Animator>().gameObject;
+                enemy.Add<BoxCollider>();
+                enemy.gameObject.layer = 12;
+                enemy.transform.position = bombAt + new Vector3(2.5f, 0f, 0f);
+                return rig;
+            });
+            guard = enemy;
+            return controller;
+        }
+
+        [Fact]
+        public void PlantingTheBombAtThePointBlastsItAndCompletesTheMission()
+        {
+            Load();
+            Item(InventoryType.Bomb).upgradeList.Add(new Details.Upgrade { type = InventoryUpgradeType.Time, Value = 20f });
+            BombPlantingController rig = Bombs(out Health guard);
+            var point = Build(() => Trigger<BombPlantingPoint>("PlantingPoint", IgnoredLayer.KeyTrigger, Player.transform.position));
+            var indicators = Object.FindObjectOfType<Ralnetia.OffScreenIndicator>().indicators;
+            Assert.Contains(indicators, i => i.target == point.transform);
+
+            Enter(point);
+            Host.RunSeconds(1f);
+            Assert.True(Shown(GamePlayUI.Type.BombPlant));
+            Assert.False(Player.activeSelf);
+
+            rig.Get<BombPlantingUI>("ui").OnPlantingButtonClick(true);
+            Host.RunSeconds(7f);
+
+            Assert.True(Shown(GamePlayUI.Type.Player));
+            Assert.True(Player.activeSelf);
+            Assert.False(point.gameObject.activeSelf);
+            Assert.Empty(indicators);
+            Assert.Equal(0f, Item(InventoryType.Bomb).amount);
+            Assert.Equal(1, Achievement(Belderix.Achievements.Type.BombPlant));
+            Assert.False(Shown(GamePlayUI.Type.MissionComplete));
+
+            Host.RunSeconds(18f);
+            Assert.False(Shown(GamePlayUI.Type.MissionComplete));
+            Host.RunSeconds(3f);
+
+            Assert.True(Shown(GamePlayUI.Type.MissionComplete));
+            Assert.Equal(100f - 5f * 50f / 2.5f, guard.health, 3);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void WithoutABombThePlantingPointOffersOneAndStaysForLater()
+        {
+            Load();
+            Text offer = Offer();
+            Item(InventoryType.Bomb).amount = 0f;
+            Bombs(out _);
+            var point = Build(() => Trigger<BombPlantingPoint>("PlantingPoint", IgnoredLayer.KeyTrigger, Player.transform.position));
+
+            Enter(point);
+            Host.Frame();
+            Assert.Equal("Collect Bomb", offer.text);
+            Enter(point, false);
+            Host.RunSeconds(1f);
+
+            Assert.True(point.gameObject.activeSelf);
+            Assert.True(Player.activeSelf);
+            Item(InventoryType.Bomb).amount = 1f;
+            Enter(point);
+            Host.RunSeconds(1f);
+            Assert.True(Shown(GamePlayUI.Type.BombPlant));
+            Assert.Empty(Host.Exceptions);
+        }
+
+
+        private static PlantedBombBehaviour EnemyBomb(out BombPlantingController rig, out Health guard)
+        {
+            Vector3 at = Player.transform.position + new Vector3(0f, 0f, 2f);
+            rig = Bombs(out guard, at);
+            return Build(() =>
+            {
+                var bomb = Trigger<PlantedBombBehaviour>("EnemyBomb", IgnoredLayer.KeyTrigger, at).Set("IsEnemyBomb", true)
+                    .Set("bombExplosionTime", 30f).Set("hitRadius", 5f).Set("hitMask", (LayerMask)(1 << 12)).Fill();
+                return bomb.Set("beepSound", Beep).Set("fastBeepSound", Beep);
+            });
+        }
+
+        [Fact]
+        public void HoldingDefuseWithAKitDefusesTheEnemyBombAndCompletesTheMission()
+        {
+            Load();
+            PlantedBombBehaviour bomb = EnemyBomb(out BombPlantingController rig, out Health guard);
+            Host.RunSeconds(1f);
+            Enter(bomb);
+            Assert.True(rig.Get<Button>("BombDefusingButton").gameObject.activeSelf);
+
+            rig.OnDefuseButtonClick(true);
+            Host.RunSeconds(11f);
+
+            Assert.True(bomb.isDefuse);
+            Assert.Equal("Bomb Has Been Defused..", rig.Get<ProgressUI>("BombDefuseProgress").Get<Text>("progressText").text);
+            Assert.Equal(0f, Item(InventoryType.DefuseKit).amount);
+            Assert.Equal(1, Achievement(Belderix.Achievements.Type.BombDefuse));
+            Assert.True(Shown(GamePlayUI.Type.MissionComplete));
+            Host.RunSeconds(20f);
+            Assert.Equal(100f, guard.health);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void WithoutAKitDefuseOffersOneAndTheEnemyBombBlastsFailingTheMission()
+        {
+            Load();
+            Text offer = Offer();
+            Item(InventoryType.DefuseKit).amount = 0f;
+            PlantedBombBehaviour bomb = EnemyBomb(out BombPlantingController rig, out Health guard);
+            Host.RunSeconds(9.5f);
+            Assert.Equal("00 : 20", UI.Get<Text>("timerText").text);
+            Enter(bomb);
+            rig.OnDefuseButtonClick(true);
+            Host.Frame();
+            Assert.Equal("Collect DefuseKit", offer.text);
+
+            Host.RunSeconds(22f);
+
+            Assert.False(bomb.gameObject.activeSelf);
+            Assert.Equal(100f - 5f * 50f / 2.5f, guard.health, 3);
+            Assert.True(Shown(GamePlayUI.Type.MissionFail));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void ReleasingDefuseAndHoldingItAgainUsesOneKit()
+        {
+            Load();
+            Item(InventoryType.DefuseKit).amount = 3f;
+            PlantedBombBehaviour bomb = EnemyBomb(out BombPlantingController rig, out _);
+            Enter(bomb);
+
+            rig.OnDefuseButtonClick(true);
+            Host.RunSeconds(4f);
+            rig.OnDefuseButtonClick(false);
+            Host.RunSeconds(4f);
+            Assert.False(bomb.isDefuse);
+            rig.OnDefuseButtonClick(true);
+            Host.RunSeconds(9f);
+            Assert.False(bomb.isDefuse);
+            Host.RunSeconds(2f);
+
+            Assert.True(bomb.isDefuse);
+            Assert.Equal(2f, Item(InventoryType.DefuseKit).amount);
+            Assert.Equal(1, Achievement(Belderix.Achievements.Type.BombDefuse));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        #endregion
     }
 }

@@ -110,6 +110,10 @@ namespace Belderix.Bomb
 
         public void ShowBomb(BombPlantingPoint currentPoint, bool value)
         {
+            if (!value)
+            {
+                return;
+            }
             currentPoint.gameObject.SetActive(value);
             plantingPoint = currentPoint;
             OnBombPlantingButtonClick();
@@ -251,12 +255,12 @@ namespace Belderix.Bomb
                     defuseCurrentTime = 0;
                     defuseTime = DefuseTime; //Time for Defusing
                     BombDefuseProgress.Show(defuseCurrentTime, defuseTime, "Defusing");
-                    StopCoroutine(BombDefusing());
-                    StartCoroutine(BombDefusing());
+                    StopCoroutine("BombDefusing");
+                    StartCoroutine("BombDefusing");
                 }
                 else
                 {
-                    StopCoroutine(BombDefusing());
+                    StopCoroutine("BombDefusing");
                 }
             }
             else
