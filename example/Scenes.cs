@@ -151,6 +151,7 @@ namespace Example
             player.AddComponent<UIControl>().Fill();
             player.AddComponent<CoverSystemControl>().Fill();
             player.AddComponent<CollisionDetector>();
+            player.GetComponent<Health>().alive = true;
             var input = player.AddComponent<InputControl>().Fill();
             Make<Text>("Count", input.Get<Button>("HealthPackButton").transform);
             gc.mainPlayer = player;

@@ -351,5 +351,157 @@ namespace Game.Tests
         }
 
         #endregion
+
+        #region Door and waypoints
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void LockedDoorOpensToItsAngleWithALockKeyElseAsksToFindOne(bool hasKey)
+        {
+            Load();
+            Item(InventoryType.LockKey).amount = hasKey ? 1f : 0f;
+            var door = Build(() => Trigger<KeySystem>("Door", IgnoredLayer.KeyTrigger)
+                .Set("openRotationObj", Make("Hinge")).Set("openAngle", new Vector3(0f, 90f, 0f)));
+            Host.Frame();
+            var button = UI.Get<Button>("genericButton");
+
+            Enter(door);
+            if (hasKey)
+            {
+                Assert.True(button.gameObject.activeSelf);
+                Assert.Same(Item(InventoryType.LockKey).ivSprite, UI.Get<Image>("iconImage").sprite);
+            }
+            UI.OnGenericButtonClick();
+            Host.RunSeconds(1f);
+
+            Assert.Equal(hasKey ? 90f : 0f, door.Get<GameObject>("openRotationObj").transform.localEulerAngles.y, 3);
+            Assert.Equal(hasKey ? "" : "Find", Message);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void ReachingEachWaypointShowsTheNextAndTheLastCompletesTheMission()
+        {
+            var points = new List<GameObject>();
+            Load(() =>
+            {
+                for (int i = 1; i <= 2; i++)
+                {
+                    var point = Make<Belderix.Indicator>("Waypoint " + i, null, false).Set("IsDeActive", true);
+                    point.Set("distanceText", Make<TextMesh>("Distance", point.transform));
+                    point.transform.position = new Vector3(10f, 0f, 5f + 10f * i);
+                    points.Add(point.gameObject);
+                }
+                GameController.Instance.Get<List<Belderix.Missions.MissionHandler>>("missions")[0].Set("points", points);
+            });
+            Assert.True(points[0].activeSelf);
+            Assert.Equal("10 m", points[0].GetComponent<Belderix.Indicator>().Get<TextMesh>("distanceText").text);
+
+            Player.transform.position = points[0].transform.position;
+            Host.Frame();
+            Assert.False(points[0].activeSelf);
+            Assert.True(points[1].activeSelf);
+            Player.transform.position = points[1].transform.position + new Vector3(0.5f, 0f, 0f);
+            Host.RunSeconds(2f);
+
+            Assert.False(points[1].activeSelf);
+            Assert.True(Shown(GamePlayUI.Type.MissionComplete));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        #endregion
+
+        #region Vehicle
+
+        private static void LoadBattle()
+        {
+            Scenes.StartType = GameType.BattleRoyal;
+            try
+            {
+                Load();
+            }
+            finally
+            {
+                Scenes.StartType = GameType.Mission;
+            }
+        }
+
+        private static Rcc_VehicleControl Vehicles(out Rcc_DummyVehicle dummy)
+        {
+            Rcc_DummyVehicle parked = null;
+            var control = Build(() =>
+            {
+                parked = Trigger<Rcc_DummyVehicle>("ParkedCar", IgnoredLayer.KeyTrigger, new Vector3(20f, 0f, 5f));
+                parked.transform.localRotation = Quaternion.Euler(0f, 90f, 0f);
+                var rcc = Make<Rcc_VehicleControl>("VehicleControl").Fill();
+                rcc.vehicle = Make<Rcc_Vehicle>("Car", null, false).gameObject;
+                rcc.vehicle.AddComponent<BoxCollider>();
+                return rcc;
+            });
+            dummy = parked;
+            return control;
+        }
+
+        private static Belderix.BattleRoyal.AI Bot(Vector3 at) => Build(() =>
+        {
+            var bot = Make<Belderix.BattleRoyal.AI>("Bot").Fill();
+            bot.Add<Animator>();
+            bot.Add<BoxCollider>();
+            bot.transform.position = at;
+            return bot;
+        });
+
+        [Fact]
+        public void DrivingTheParkedCarCarriesThePlayerTakesHisDamageAndDrivesOutWhereItStops()
+        {
+            Load();
+            Rcc_VehicleControl rcc = Vehicles(out Rcc_DummyVehicle dummy);
+            Belderix.BattleRoyal.AI bot = Bot(new Vector3(0f, 0f, 40f));
+            Host.Frame();
+
+            Enter(dummy);
+            Assert.Same(rcc.doorIcon, UI.Get<Image>("iconImage").sprite);
+            UI.OnGenericButtonClick();
+            Host.RunSeconds(1.5f);
+
+            Assert.True(Shown(GamePlayUI.Type.RCC));
+            Assert.True(rcc.vehicle.activeSelf && rcc.vehicleCamera.activeSelf);
+            Assert.False(dummy.gameObject.activeSelf || Player.activeSelf);
+            Assert.Equal(new Vector3(20f, 0f, 5f), rcc.vehicle.transform.position);
+            rcc.vehicle.transform.position += new Vector3(0f, 0f, 30f);
+            rcc.vehicle.GetComponent<Rcc_Vehicle>().TakeDamage(new CharacterDB.Damage { value = 20f, enemy = bot, weapon = InventoryType.AR });
+            Assert.Equal(280f, PlayerHealth.health);
+
+            rcc.OnDriveOut();
+            Host.RunSeconds(1.5f);
+
+            Assert.True(Shown(GamePlayUI.Type.Player));
+            Assert.True(Player.activeSelf && dummy.gameObject.activeSelf);
+            Assert.False(rcc.vehicle.activeSelf);
+            Assert.Null(Player.transform.parent);
+            Assert.Equal(new Vector3(20f, 0f, 35f), dummy.transform.position);
+            Assert.Equal(35f, Player.transform.position.z, 3);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void RammingABotWithTheCarKillsItForThePlayer()
+        {
+            LoadBattle();
+            Rcc_VehicleControl rcc = Vehicles(out _);
+            Belderix.BattleRoyal.AI bot = Bot(new Vector3(0f, 0f, 40f));
+            Host.Build(() => rcc.vehicle.SetActive(true));
+            Host.Frame();
+
+            rcc.vehicle.SendMessage("OnCollisionEnter", new Collision(bot.GetComponent<Collider>()));
+
+            Assert.True(bot.GetComponent<Animator>().GetBool("Dead"));
+            Assert.Equal(1, Generic.Instance.gameData.playerInfo.Kill);
+            Assert.Equal("01", UI.Get<Text>("pvpKilled").text);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        #endregion
     }
 }
