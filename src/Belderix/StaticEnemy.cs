@@ -47,6 +47,7 @@ namespace Belderix
         void Start()
         {
             anim = GetComponent<Animator>();
+            Target = GameController.Instance.mainPlayer.transform;
             point = GetComponent<OffScreenIndicatorPoint>();
             anim.SetInteger("StaticType", enemyType.GetHashCode());
         }

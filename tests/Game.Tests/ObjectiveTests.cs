@@ -503,5 +503,66 @@ namespace Game.Tests
         }
 
         #endregion
+
+        #region Static enemies
+
+        /// <summary>The player's body, as his model's collider stands: two units tall.</summary>
+        private static void Body(GameObject who)
+        {
+            var body = who.AddComponent<BoxCollider>();
+            body.center = new Vector3(0f, 1f, 0f);
+            body.size = new Vector3(1f, 2f, 1f);
+        }
+
+        /// <summary>An alert static enemy with its health, 20 units in front of the player.</summary>
+        private static StaticEnemy Turret(StaticEnemy.Type type) => Build(() =>
+        {
+            Body(Player);
+            var enemy = Make<StaticEnemy>(type.ToString());
+            enemy.transform.position = Player.transform.position + new Vector3(0f, 0f, 20f);
+            enemy.enemyType = type;
+            enemy.IsAlert = true;
+            enemy.Set("damage", 20f).Set("fireRate", 10f);
+            enemy.Add<Animator>();
+            enemy.Add<ObjectHealth>();
+            enemy.Add<OffScreenIndicatorPoint>();
+            var body = enemy.Add<BoxCollider>();
+            body.center = new Vector3(0f, 1f, 0f);
+            body.size = new Vector3(1f, 3f, 1f);
+            var rocket = Make<StaticEnemyBullet>("Rocket").Fill();
+            Host.MakePrefab(rocket.gameObject);
+            enemy.Set("bulletPrefab", rocket).Fill();
+            enemy.Get<Transform>("bulletPoint").localPosition = new Vector3(0f, 1.5f, 0f);
+            return enemy;
+        });
+
+        [Theory]
+        [InlineData(StaticEnemy.Type.Sniper)]
+        [InlineData(StaticEnemy.Type.RPG)]
+        public void StaticEnemyFiresAtThePlayerAfterTheAlertTimerAndItsDeathCountsAKill(StaticEnemy.Type type)
+        {
+            Load();
+            StaticEnemy enemy = Turret(type);
+            Host.RunSeconds(2f);
+            Assert.True(enemy.Get<GameObject>("alertRing").activeSelf);
+            Assert.Equal("00 : 03", UI.Get<Text>("timerText").text);
+            Assert.Equal(300f, PlayerHealth.health);
+
+            Host.RunSeconds(4f);
+            Assert.Equal(280f, PlayerHealth.health);
+            Hit(enemy, 100f);
+            Host.RunSeconds(3f);
+
+            Assert.Equal(280f, PlayerHealth.health);
+            Assert.Equal(1, GameController.Instance.Get<Belderix.Missions.MissionHandler>("missionHandler").KillCount);
+            Assert.Equal("1/5", UI.Get<ProgressUI>("enemyKill").Get<Text>("progressText").text);
+            Assert.Equal(1, Achievement(type == StaticEnemy.Type.Sniper ? Belderix.Achievements.Type.Sniper : Belderix.Achievements.Type.RPG));
+            Assert.Empty(Object.FindObjectOfType<Ralnetia.OffScreenIndicator>().indicators);
+            Host.RunSeconds(3f);
+            Assert.False(enemy);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        #endregion
     }
 }
