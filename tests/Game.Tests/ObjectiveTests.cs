@@ -564,5 +564,114 @@ namespace Game.Tests
         }
 
         #endregion
+
+        #region Zombies
+
+        /// <summary>A pooled zombie (inactive unless placed) with a head and a leg hit point on layer 13.</summary>
+        private static Belderix.Zombie.BasicAI Zombie(Transform pool, bool active = false)
+        {
+            var ai = Make<Belderix.Zombie.BasicAI>("Zombie", pool, active);
+            ai.Add<Animator>();
+            ai.Add<NavMeshAgent>();
+            ai.Set("audioSource", ai.Add<AudioSource>()).Set("hitSounds", new List<AudioClip> { Beep }).Set("attackSounds", new List<AudioClip> { Beep });
+            ai.syncFollow = new List<Belderix.Zombie.BasicAI.Sync> { new Belderix.Zombie.BasicAI.Sync { agentSpeed = 3f, attackRange = 1.5f } };
+            foreach (Belderix.Zombie.HitPart part in new[] { Belderix.Zombie.HitPart.Head, Belderix.Zombie.HitPart.Leg })
+            {
+                var point = Make<Belderix.Zombie.BasicHitPoint>(part.ToString(), ai.transform).Set("part", part);
+                point.Add<BoxCollider>();
+                point.gameObject.layer = 13;
+            }
+            return ai;
+        }
+
+        private static Belderix.Zombie.BasicAIShadow Marker(out Belderix.Zombie.BasicAI zombie)
+        {
+            Belderix.Zombie.BasicAI pooled = null;
+            var marker = Build(() =>
+            {
+                var pool = Make("Zombies");
+                pooled = Zombie(pool.transform);
+                return Trigger<Belderix.Zombie.BasicAIShadow>("ZombieMarker", IgnoredLayer.ShadowTrigger, new Vector3(10f, 0f, 15f))
+                    .Set("enemy", pool).Set("dogs", Make("Dogs"));
+            });
+            zombie = pooled;
+            return marker;
+        }
+
+        private static void HitPart(Belderix.Zombie.BasicAI zombie, Belderix.Zombie.HitPart part, float value) =>
+            zombie.transform.Find(part.ToString()).GetComponent<Belderix.Zombie.BasicHitPoint>()
+                .ApplyDamage(new Belderix.Zombie.Damage { value = value, killerTransform = Player.transform });
+
+        [Fact]
+        public void ZombieFromItsMarkerChasesAndBitesThePlayerAndDiesToAHeadHit()
+        {
+            Load();
+            Belderix.Zombie.BasicAIShadow marker = Marker(out Belderix.Zombie.BasicAI zombie);
+
+            Enter(marker);
+            Assert.False(marker.gameObject.activeSelf);
+            Assert.True(zombie.gameObject.activeSelf);
+            Assert.Equal(new Vector3(10f, 0f, 15f), zombie.transform.position);
+            Host.RunSeconds(4f);
+            Assert.Equal(2, zombie.GetComponent<Animator>().GetInteger("State"));
+            Assert.True(Vector3.Distance(zombie.transform.position, Player.transform.position) <= 1.5f);
+            zombie.Call("OnDamage");
+            Assert.Equal(280f, PlayerHealth.health);
+
+            HitPart(zombie, Belderix.Zombie.HitPart.Head, 50f);
+            Host.Frame();
+
+            Assert.True(zombie.GetComponent<Animator>().GetBool("IsDead"));
+            Assert.Equal(10, zombie.GetComponent<Animator>().GetInteger("State"));
+            Host.RunSeconds(7.5f);
+            Assert.False(zombie.gameObject.activeSelf);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Theory]
+        [InlineData(Belderix.Zombie.HitPart.Head, 40f, 20f)]
+        [InlineData(Belderix.Zombie.HitPart.Leg, 40f, 80f)]
+        public void ZombieHitPointsScaleTheDamage(Belderix.Zombie.HitPart part, float damage, float healthLeft)
+        {
+            Load();
+            Belderix.Zombie.BasicAI zombie = Build(() => Zombie(null, true));
+            Host.Frame();
+
+            HitPart(zombie, part, damage);
+
+            Assert.Equal(healthLeft, zombie.Get<float>("health"), 3);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void ZombieThatLosesThePlayerWalksBackToItsMarkerElseIdlesWhereItIs(bool fromMarker)
+        {
+            Load();
+            Belderix.Zombie.BasicAIShadow marker = null;
+            Belderix.Zombie.BasicAI zombie;
+            if (fromMarker)
+            {
+                marker = Marker(out zombie);
+                Enter(marker);
+            }
+            else
+            {
+                zombie = Build(() => Zombie(null, true));
+                zombie.transform.position = new Vector3(10f, 0f, 15f);
+            }
+            Host.RunSeconds(1f);
+
+            Player.transform.position = new Vector3(10f, 0f, 60f);
+            Host.RunSeconds(4f);
+
+            Assert.Equal(fromMarker, !zombie.gameObject.activeSelf);
+            Assert.Equal(fromMarker, marker && marker.gameObject.activeSelf);
+            Assert.False(zombie.IsAlert);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        #endregion
     }
 }

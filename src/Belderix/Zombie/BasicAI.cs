@@ -217,6 +217,7 @@ namespace Belderix.Zombie
             else
             {
                 StartCoroutine(IdleBehavior());
+                yield break;
             }
             yield return null;
             if (IsAlert && isAlive)
