@@ -10,6 +10,7 @@ using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using CrossPlatformInput = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager;
 using Xunit;
 using static Example.SceneKit;
 
@@ -183,6 +184,18 @@ namespace Game.Tests
 
         #region Bombs
 
+        /// <summary>A mission enemy on layer 12 with its health, alive as the scene sets it.</summary>
+        private static Health Guard(Vector3 at)
+        {
+            var enemy = Make<Health>("Guard");
+            enemy.alive = true;
+            enemy.Add<TDKAI_Brain>().Player = enemy.Add<Animator>().gameObject;
+            enemy.Add<BoxCollider>();
+            enemy.gameObject.layer = 12;
+            enemy.transform.position = at;
+            return enemy;
+        }
+
         private static readonly AudioClip Beep = AudioClip.Create("Beep", 4410, 1, 44100, false);
 
         /// <summary>The bomb-planting rig of a bomb mission, with an enemy guard 2.5 units from the bomb spot.</summary>
@@ -199,11 +212,7 @@ namespace Game.Tests
                 var rig = Make<BombPlantingController>("BombPlanting").Set("player", Player.transform)
                     .Set("playerCamera", GameController.Instance.mainCamera).Set("blastBombPrefab", bomb.gameObject).Fill();
                 rig.Get<AnimationEventsReceiver>("eventsReceiver").Add<Animator>();
-                enemy = Make<Health>("Guard");
-                enemy.Add<TDKAI_Brain>().Player = enemy.Add<Animator>().gameObject;
-                enemy.Add<BoxCollider>();
-                enemy.gameObject.layer = 12;
-                enemy.transform.position = bombAt + new Vector3(2.5f, 0f, 0f);
+                enemy = Guard(bombAt + new Vector3(2.5f, 0f, 0f));
                 return rig;
             });
             guard = enemy;
@@ -414,12 +423,12 @@ namespace Game.Tests
 
         #region Vehicle
 
-        private static void LoadBattle()
+        private static void LoadBattle(System.Action extra = null)
         {
             Scenes.StartType = GameType.BattleRoyal;
             try
             {
-                Load();
+                Load(extra);
             }
             finally
             {
@@ -568,13 +577,13 @@ namespace Game.Tests
         #region Zombies
 
         /// <summary>A pooled zombie (inactive unless placed) with a head and a leg hit point on layer 13.</summary>
-        private static Belderix.Zombie.BasicAI Zombie(Transform pool, bool active = false)
+        private static Belderix.Zombie.BasicAI Zombie(Transform pool, bool active = false, float speed = 3f)
         {
             var ai = Make<Belderix.Zombie.BasicAI>("Zombie", pool, active);
             ai.Add<Animator>();
             ai.Add<NavMeshAgent>();
             ai.Set("audioSource", ai.Add<AudioSource>()).Set("hitSounds", new List<AudioClip> { Beep }).Set("attackSounds", new List<AudioClip> { Beep });
-            ai.syncFollow = new List<Belderix.Zombie.BasicAI.Sync> { new Belderix.Zombie.BasicAI.Sync { agentSpeed = 3f, attackRange = 1.5f } };
+            ai.syncFollow = new List<Belderix.Zombie.BasicAI.Sync> { new Belderix.Zombie.BasicAI.Sync { agentSpeed = speed, attackRange = 1.5f } };
             foreach (Belderix.Zombie.HitPart part in new[] { Belderix.Zombie.HitPart.Head, Belderix.Zombie.HitPart.Leg })
             {
                 var point = Make<Belderix.Zombie.BasicHitPoint>(part.ToString(), ai.transform).Set("part", part);
@@ -669,6 +678,277 @@ namespace Game.Tests
             Assert.Equal(fromMarker, !zombie.gameObject.activeSelf);
             Assert.Equal(fromMarker, marker && marker.gameObject.activeSelf);
             Assert.False(zombie.IsAlert);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        #endregion
+
+        #region Explosives and grenades
+
+        [Fact]
+        public void ShotBarrelExplodesDamagingHealthsInRangeLessWithDistance()
+        {
+            Load();
+            Vector3 at = new Vector3(30f, 0f, 30f);
+            Health guard = null;
+            ObjectHealth crate = null;
+            StaticEnemy sniper = null;
+            var barrel = Build(() =>
+            {
+                var item = Make<ExplosiveItem>("Barrel").Set("effectMask", (LayerMask)(1 << 12)).Fill();
+                item.transform.position = at;
+                item.Add<ObjectHealth>().Set("health", 10f);
+                item.Add<Rigidbody>();
+                item.Add<MeshRenderer>();
+                guard = Guard(at + new Vector3(10f, 0f, 0f));
+                crate = Make<ObjectHealth>("Crate").Set("health", 1000f);
+                crate.transform.position = at + new Vector3(0f, 0f, 4f);
+                sniper = Turret(StaticEnemy.Type.Sniper);
+                sniper.transform.position = at + new Vector3(-5f, 0f, 0f);
+                foreach (Component c in new Component[] { crate.Add<BoxCollider>(), sniper }) c.gameObject.layer = 12;
+                return item;
+            });
+            Host.Frame();
+
+            Hit(barrel, 10f);
+            Host.RunSeconds(1f);
+
+            Assert.True(barrel.Get<GameObject>("blastEffect").activeSelf);
+            Assert.Equal(100f - 500f / 10f, guard.health, 3);
+            Assert.Equal(1000f - 500f / 4f, crate.Get<float>("health"), 3);
+            Assert.Equal(1, GameController.Instance.Get<Belderix.Missions.MissionHandler>("missionHandler").KillCount);
+            Assert.NotEqual(Vector3.zero, barrel.GetComponent<Rigidbody>().velocity);
+            Assert.False(barrel.GetComponent<MeshRenderer>().enabled);
+            Assert.True(barrel.Get<GameObject>("itemEffect").activeSelf);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void ThrownGrenadeUsesOneAndBlastsZombiePartsAndEnemiesNearby()
+        {
+            ThrowGrenade hand = null;
+            Load(() =>
+            {
+                var grenade = Make<PlayerGrenade>("Grenade").Fill();
+                grenade.detail.maskLayer = (1 << 12) | (1 << 13);
+                Host.MakePrefab(grenade.gameObject);
+                var button = Make<Button>("GrenadeButton", UI.transform);
+                Make<Text>("Count", button.transform);
+                hand = Make<ThrowGrenade>("Hand", Player.transform).Set("prefab", grenade.Add<Rigidbody>()).Set("throwButton", button);
+            });
+            Vector3 at = Player.transform.position;
+            Belderix.Zombie.BasicAI zombie = Build(() => Zombie(null, true, 0f));
+            zombie.transform.position = at + new Vector3(0f, 0f, 4f);
+            Health guard = Build(() => Guard(at + new Vector3(2f, 0f, 0f)));
+            Host.Frame();
+            Button throwButton = hand.Get<Button>("throwButton");
+            Assert.Equal("02", throwButton.GetComponentInChildren<Text>().text);
+
+            throwButton.onClick.Invoke();
+            Assert.True(Player.GetComponent<Animator>().GetBool("throwGrenade"));
+            hand.AnimationEvents("Throw");
+            hand.AnimationEvents("End");
+            Assert.Equal("01", throwButton.GetComponentInChildren<Text>().text);
+            Host.RunSeconds(2.5f);
+            Assert.Equal(100f, guard.health);
+            Host.RunSeconds(1f);
+
+            Assert.Equal(100f - 100f / 2f, guard.health, 3);
+            Assert.Equal(100f - 100f / 4f * 2f - 100f / 4f * 0.5f, zombie.Get<float>("health"), 3);
+            Assert.False(Player.GetComponent<WeaponControl>().IsThrow);
+            Host.RunSeconds(1f);
+            Assert.Null(Object.FindObjectOfType<PlayerGrenade>());
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void ExplosionTriggerAndFistDealTheirDamageToWhatTheyTouch()
+        {
+            Load();
+            Health guard = Build(() => Guard(new Vector3(0f, 0f, 40f)));
+            Hitmark mark = Build(() => Make<Hitmark>("Chest", guard.transform));
+            mark.HealthScript = guard;
+            mark.Add<BoxCollider>();
+            var crate = Build(() => Make<Rigidbody>("Crate"));
+            crate.transform.position = new Vector3(0f, 0f, 42f);
+            crate.Add<BoxCollider>();
+            var fist = Build(() => Make<FistDamage>("Fist", Player.transform));
+            fist.plyahealth = PlayerHealth;
+            fist.damage = 25f;
+            fist.bloodfx = Host.MakePrefab(Make("Blood"));
+            Host.Frame();
+
+            fist.SendMessage("OnTriggerEnter", mark.GetComponent<Collider>());
+            Assert.Equal(75f, guard.health);
+            Assert.True(guard.GetComponent<Animator>().GetBool("Hurt"));
+            var blast = Build(() => Make<ExplosionDeath>("Explosion"));
+            blast.transform.position = new Vector3(0f, 0f, 40f);
+            blast.SendMessage("OnTriggerEnter", guard.GetComponent<Collider>());
+            Host.Frame();
+
+            Assert.False(guard.alive);
+            Assert.True(crate.velocity.z > 0f);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        #endregion
+
+        #region Pick-ups
+
+        /// <summary>Delivers OnTriggerStay each physics step while the player stands in the trigger.</summary>
+        private class Overlap : MonoBehaviour
+        {
+            public GameObject trigger;
+
+            private void FixedUpdate()
+            {
+                if (trigger) trigger.SendMessage("OnTriggerStay", GetComponent<Collider>());
+            }
+        }
+
+        [Theory]
+        [InlineData(TypeStock.Bullet)]
+        [InlineData(TypeStock.Health)]
+        public void StandingAtARestockerRefillsAmmoOnInteractOrHealsAndUsesItUp(TypeStock type)
+        {
+            Load();
+            WeaponInfo gun = Player.GetComponent<WeaponControl>().CurrentWeapon.weaponInfo;
+            gun.AmmoLeft = 5;
+            PlayerHealth.TakeDamage(20f);
+            var crate = Build(() =>
+            {
+                Body(Player);
+                var stock = Make<Restocker>("Crate");
+                stock.TypeOfRestalk = type;
+                Player.AddComponent<Overlap>().trigger = stock.gameObject;
+                return stock;
+            });
+            Host.RunSeconds(1f);
+            Assert.Equal(type == TypeStock.Bullet, crate.gameObject.activeSelf);
+
+            CrossPlatformInput.SetButtonDown("Interact");
+            Host.RunFrames(2);
+            CrossPlatformInput.SetButtonUp("Interact");
+
+            Assert.False(crate.gameObject.activeSelf);
+            Assert.Equal(type == TypeStock.Bullet ? 30 : 5, gun.AmmoLeft);
+            Assert.Equal(type == TypeStock.Bullet ? 280f : 300f, PlayerHealth.health);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void DroppedPickUpAddsItsItemsToTheInventoryOnTheButton()
+        {
+            Load();
+            var db = GameController.Instance.db;
+            Host.Build(() =>
+            {
+                var prefab = Make<PickUpItem>("PickUp").Fill();
+                prefab.gameObject.layer = (int)IgnoredLayer.KeyTrigger;
+                prefab.Add<BoxCollider>();
+                db.Set("pickUpItemPrefab", prefab);
+                Host.MakePrefab(prefab.gameObject);
+            });
+            PickUpItem pickUp = Build(() => db.GetPickUpItem(new Vector3(10f, 0f, 7f), new List<InventoryType> { InventoryType.Grenade, InventoryType.Health }));
+
+            Enter(pickUp);
+            Assert.True(UI.Get<Button>("genericButton").gameObject.activeSelf);
+            UI.OnGenericButtonClick();
+            Host.Frame();
+
+            Assert.Equal(4f, Item(InventoryType.Grenade).amount);
+            Assert.Equal(2f, Item(InventoryType.Health).amount);
+            Assert.Equal("Health", Message);
+            Assert.False(pickUp);
+            Assert.False(UI.Get<Button>("genericButton").gameObject.activeSelf);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void MysteryBoxOpensShowsItsPrizeAndStaysCollected()
+        {
+            Load();
+            MysteryBox box = Build(() =>
+            {
+                Body(Player);
+                var crate = Make<MysteryBox>("MysteryBox").Fill();
+                crate.Add<Animator>();
+                crate.uniqueId = "Box1";
+                return crate;
+            });
+            Host.Frame();
+
+            box.SendMessage("OnTriggerEnter", Player.GetComponent<Collider>());
+            Host.RunSeconds(1.5f);
+            Assert.True(box.GetComponent<Animator>().GetBool("Open"));
+            Assert.True(box.prizeModel.activeSelf);
+            Assert.Equal(Vector3.one, box.prizeModel.transform.localScale);
+            Host.RunSeconds(1f);
+
+            Assert.False(box.gameObject.activeSelf);
+            Assert.Equal("Collected", PlayerPrefs.GetString("Box1"));
+            MysteryBox again = Build(() => Make<MysteryBox>("MysteryBox").Fill());
+            again.uniqueId = "Box1";
+            Host.Frame();
+            Assert.False(again);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void ScriptedTriggerSwitchesSceneObjectsAndTheRescueVehicleCompletesTheMission()
+        {
+            Load();
+            GameObject guards = null, gate = null;
+            var action = Build(() =>
+            {
+                guards = Make("Guards", null, false);
+                gate = Make("Gate");
+                return Trigger<TriggerAction>("Ambush", IgnoredLayer.ActivityTrigger)
+                    .Set("activeList", new List<GameObject> { guards }).Set("deactiveList", new List<GameObject> { gate });
+            });
+            var door = Build(() =>
+            {
+                var vehicle = Make<MissionRescueVehicle>("RescueChopper");
+                var trigger = Trigger<Transform>("Door", IgnoredLayer.PlayerTrigger);
+                trigger.SetParent(vehicle.transform, false);
+                return trigger;
+            });
+
+            Enter(action);
+            Host.RunSeconds(0.4f);
+            Assert.False(guards.activeSelf);
+            Host.RunSeconds(0.2f);
+            Assert.True(guards.activeSelf);
+            Assert.False(gate.activeSelf);
+
+            Enter(door);
+            Host.RunSeconds(4f);
+
+            Assert.True(Shown(GamePlayUI.Type.MissionComplete));
+            Assert.Equal(1, Achievement(Belderix.Achievements.Type.Survive));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        #endregion
+
+        #region Achievements
+
+        [Fact]
+        public void SkippingTheSkyDiveCountsTheSkyDiverAchievement()
+        {
+            LoadBattle(() =>
+            {
+                var pool = GameController.Instance.Get<List<Belderix.Missions.BattleMission>>("battleMissions")[0].Get<GameObject>("backupEnemies");
+                for (int i = 0; i < 3; i++) Make("Backup " + i, pool.transform, false);
+            });
+            Host.RunSeconds(22f);
+            Assert.True(Shown(GamePlayUI.Type.SkyDiver));
+
+            Object.FindObjectOfType<Belderix.SkyDiver.SkyDiverUI>().OnSkipButtonClick();
+            Host.RunSeconds(1f);
+
+            Assert.Equal(1, Achievement(Belderix.Achievements.Type.SkyDiver));
+            Assert.True(Player.activeSelf);
             Assert.Empty(Host.Exceptions);
         }
 
