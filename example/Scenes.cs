@@ -165,6 +165,7 @@ namespace Example
             player.AddComponent<CoverSystemControl>().Fill();
             player.AddComponent<LadderControl>();
             player.AddComponent<Limiter>().Fill();
+            player.AddComponent<CollisionDetector>();
             var input = player.AddComponent<InputControl>().Fill();
             input.AssignInput = true;
             Make<Text>("Count", input.Get<Button>("HealthPackButton").transform);
