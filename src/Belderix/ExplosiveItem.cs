@@ -66,7 +66,8 @@ namespace Belderix
                     tempValue = Vector3.Distance(transform.position, hit.transform.position);
                     tempValue = tempValue > 0 ? damage / tempValue : damage;
                     print("Damage :" + tempValue);
-                    hit.GetComponent<ObjectHealth>().TakeDamage(new CharacterDB.Damage() { value = tempValue, weapon = Belderix.Enum.InventoryType.Bomb });
+                    // A static enemy with no ObjectHealth has no health to lower: the blast kills it.
+                    hit.SendMessage("Death");
                 }
             }
             // Needs a Rigidbody. It is pushed up plus half the camera's forward, scaled by 50 ×

@@ -136,6 +136,8 @@ public class EnemyTests : ObjectiveTest
         Load();
         Vector3 at = new Vector3(30f, 0f, 30f);
         StaticEnemy sniper = Turret(StaticEnemy.Type.Sniper);
+        StaticEnemy rpg = Turret(StaticEnemy.Type.RPG);
+        Object.Destroy(rpg.GetComponent<ObjectHealth>());
         Health guard = null;
         ObjectHealth crate = null;
         var barrel = Build(() =>
@@ -148,6 +150,8 @@ public class EnemyTests : ObjectiveTest
             crate.transform.position = at + new Vector3(0f, 0f, 4f);
             crate.Add<BoxCollider>().gameObject.layer = sniper.gameObject.layer = 12;
             sniper.transform.position = at + new Vector3(-5f, 0f, 0f);
+            rpg.transform.position = at + new Vector3(0f, 0f, -5f);
+            rpg.gameObject.layer = 12;
             return item;
         });
         Host.Frame();
@@ -158,7 +162,7 @@ public class EnemyTests : ObjectiveTest
         Assert.True(barrel.Get<GameObject>("blastEffect").activeSelf);
         Assert.Equal(100f - 500f / 10f, guard.health, 3);
         Assert.Equal(1000f - 500f / 4f, crate.Get<float>("health"), 3);
-        Assert.Equal(1, Mission.KillCount);
+        Assert.Equal(2, Mission.KillCount);
         Assert.NotEqual(Vector3.zero, barrel.GetComponent<Rigidbody>().velocity);
         Assert.False(barrel.GetComponent<MeshRenderer>().enabled);
         Assert.True(barrel.Get<GameObject>("itemEffect").activeSelf);
