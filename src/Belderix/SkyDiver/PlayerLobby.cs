@@ -83,8 +83,7 @@ namespace Belderix.SkyDiver
         public void StartConnecting(int limit = 3)
         {
             playerLimit = limit;
-            // A new round: the player enters alive and without the last round's kills.
-            Generic.Instance.gameData.playerInfo.IsDied = false;
+            // A new round: the player enters without the last round's kills.
             Generic.Instance.gameData.playerInfo.Kill = 0;
             GameController.Instance.gameplayUI.ActiveUI(GamePlayUI.Type.Lobby);
             StopCoroutine(TimeCounter());
