@@ -30,7 +30,14 @@ namespace Example
                 GameObject.Find(tile).GetComponent<Button>().onClick.Invoke();
                 Host.RunSeconds(1f);
             }
-            Host.RunSeconds(scene == "Gameplay" ? 20f : 3f);
+            for (int i = 0; i < (scene == "Gameplay" ? 5 : 1); i++)
+            {
+                Host.RunSeconds(4f);
+                foreach (var lobby in UnityEngine.Object.FindObjectsOfType<Belderix.SkyDiver.PlayerLobby>())
+                {
+                    Console.WriteLine("-- lobby countdown " + lobby.Get<Text>("timerText").text);
+                }
+            }
             Report();
         }
 
