@@ -88,7 +88,7 @@ namespace Example
 
         #region MainMenu
 
-        private static void MainMenu()
+        public static void MainMenu()
         {
             Make<Camera>("Main Camera").tag = "MainCamera";
             var canvas = Make<MainMenuController>("MainMenu");
@@ -134,7 +134,7 @@ namespace Example
 
         #region Gameplay
 
-        private static void Gameplay()
+        public static void Gameplay()
         {
             var gc = Make<GameController>("GameController", null, false);
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using Belderix;
 using Belderix.Bomb;
 using Belderix.Enum;
@@ -35,12 +34,11 @@ public abstract class ObjectiveTest : GameTest, System.IDisposable
     protected static void Load(System.Action extra = null, GameType type = GameType.Mission)
     {
         Scenes.Register();
-        MethodInfo gameplay = typeof(Scenes).GetMethod("Gameplay", BindingFlags.NonPublic | BindingFlags.Static);
         Scenes.StartType = type;
         Host.RegisterScene("Gameplay", () =>
         {
             Scenes.MakeGeneric();
-            gameplay.Invoke(null, null);
+            Scenes.Gameplay();
             extra?.Invoke();
         });
         SceneManager.LoadScene("Gameplay");
