@@ -69,9 +69,11 @@ namespace Example
             var upgrades = new List<Details.Upgrade>();
             if (group == InventoryGroup.Weapon)
             {
-                foreach (InventoryUpgradeType ug in new[] { InventoryUpgradeType.ClipSize, InventoryUpgradeType.FireRate, InventoryUpgradeType.Damage, InventoryUpgradeType.Range })
+                // The guns' base stats: a 30-round clip, a round each 0.5 s, 25 damage, 100 units of range.
+                var stats = new Dictionary<InventoryUpgradeType, float> { { InventoryUpgradeType.ClipSize, 30 }, { InventoryUpgradeType.FireRate, 50 }, { InventoryUpgradeType.Damage, 25 }, { InventoryUpgradeType.Range, 100 } };
+                foreach (var ug in stats)
                 {
-                    upgrades.Add(new Details.Upgrade { type = ug, StartValue = 10, InitialPrice = 100 });
+                    upgrades.Add(new Details.Upgrade { type = ug.Key, Value = ug.Value, StartValue = 10, InitialPrice = 100 });
                 }
             }
             return new Details
@@ -154,8 +156,7 @@ namespace Example
             {
                 var weapon = Make<WeaponDetail>(type.ToString(), player.transform, false);
                 weapon.ivType = type;
-                var info = weapon.Add<WeaponInfo>().Fill();
-                info.Totalammo = info.AmmoLeft = 30;
+                weapon.Add<WeaponInfo>().Fill().megazine = 3;
                 weapons.Add(weapon);
             }
             player.AddComponent<WeaponControl>().Set("weapons", weapons).Set("WeaponIndex", 1);
@@ -219,6 +220,7 @@ namespace Example
                 System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).FieldType);
             foreach (object group in groups) uiList.Add(group);
             ui.Set("_UIList", uiList).Fill();
+            ui.Get<CanvasRenderer>("reloading").gameObject.SetActive(false);
             indicators.ForEach(indicator => indicator.screenImage = Make(indicator.name + "Hit", ui.transform, false));
             panels[GamePlayUI.Type.MissionComplete].Add<Belderix.GamePlay.MissionCompleted>().Fill().Add<Image>();
             panels[GamePlayUI.Type.MissionFail].Add<Belderix.GamePlay.MissionFailed>().Fill();

@@ -61,6 +61,7 @@ public class WeaponDetail : MonoBehaviour
 
     void Start()
     {
+        SetDetail();
     }
 
     void SetDetail()

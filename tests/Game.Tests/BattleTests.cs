@@ -194,6 +194,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BotShotByThePlayersGunIsHisKill()
+        {
+            LoadBattle();
+            StartBattle();
+            AI bot = Bots[0];
+            bot.transform.position = Gc.mainPlayer.transform.position + Gc.mainCamera.GetComponentInChildren<Camera>().transform.forward * 5f;
+
+            CrossPlatformInputManager.SetButtonDown("Fire1");
+            Host.RunSeconds(2f);
+            CrossPlatformInputManager.SetButtonUp("Fire1");
+
+            Assert.Equal(new[] { "Player", bot.Get<CharacterDB.Info>("info").name }, Texts(Ui.Get<CanvasRenderer>("killedUIGroup")));
+            Assert.Equal(1, Player.Kill);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void MinimapShowsEnemiesAndFreezesTheBattleUntilClosed()
         {
             LoadBattle();

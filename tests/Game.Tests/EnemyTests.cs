@@ -8,6 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Example.SceneKit;
 using Ach = Belderix.Achievements.Type;
+using Input = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager;
 
 namespace Game.Tests;
 
@@ -53,6 +54,29 @@ public class EnemyTests : ObjectiveTest
         Assert.Empty(Object.FindObjectOfType<Ralnetia.OffScreenIndicator>().indicators);
         Host.RunSeconds(3f);
         Assert.False(enemy);
+    }
+
+    [Fact]
+    public void HoldingFireShootsAStaticEnemyDeadAtTheFireRateAndTheEmptiedGunReloads()
+    {
+        Load();
+        StaticEnemy enemy = Turret(StaticEnemy.Type.Sniper);
+        UIControl hud = Player.GetComponent<UIControl>();
+        GameObject reloading = UI.Get<CanvasRenderer>("reloading").gameObject;
+        Input.SetButtonDown("Fire1");
+        Host.RunSeconds(1.8f);
+        Assert.Equal("26", hud.Ammo.text);
+        Assert.Equal(1, Mission.KillCount);
+
+        Host.RunSeconds(13.5f);
+        Assert.Equal("0", hud.Ammo.text);
+        Assert.True(reloading.activeSelf);
+        Input.SetButtonUp("Fire1");
+        Host.RunSeconds(2.5f);
+
+        Assert.False(reloading.activeSelf);
+        Assert.Equal("30", hud.Ammo.text);
+        Assert.Equal("2", hud.Magazine.text);
     }
 
     /// <summary>A pooled zombie (inactive unless placed) with a head and a leg hit point on layer 13.</summary>

@@ -216,11 +216,11 @@ namespace Game.Tests
             Select(group, "AR");
             InventoryUpgrade row = group.GetComponentsInChildren<InventoryUpgrade>()[0];
             string Row() => Shown(row, "typeText") + " " + Shown(row, "levelText") + " " + Shown(row, "valueText") + " " + Shown(row, "priceText");
-            Assert.Equal("ClipSize 00 0 100", Row());
+            Assert.Equal("ClipSize 00 30 100", Row());
 
             row.upgradeButton.onClick.Invoke();
             row.upgradeButton.onClick.Invoke();
-            Assert.Equal("ClipSize 02 30 300", Row());
+            Assert.Equal("ClipSize 02 60 300", Row());
             Assert.Equal(700, PlayerPrefs.GetInt("GameCash"));
             Assert.Equal(2, PlayerPrefs.GetInt("ARClipSize"));
 
@@ -228,8 +228,8 @@ namespace Game.Tests
             group = Store();
             Select(group, "AR");
             row = group.GetComponentsInChildren<InventoryUpgrade>()[0];
-            Assert.Equal("ClipSize 02 30 300", Row());
-            Assert.Equal(30f, Generic.Instance.ivDetail.getCurrentDetail(InventoryType.AR).getUpgardeValue(InventoryUpgradeType.ClipSize));
+            Assert.Equal("ClipSize 02 60 300", Row());
+            Assert.Equal(60f, Generic.Instance.ivDetail.getCurrentDetail(InventoryType.AR).getUpgardeValue(InventoryUpgradeType.ClipSize));
         }
 
         #endregion

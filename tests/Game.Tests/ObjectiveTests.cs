@@ -427,7 +427,8 @@ public class ObjectiveTests : ObjectiveTest
     {
         Load();
         WeaponInfo gun = Player.GetComponent<WeaponControl>().CurrentWeapon.weaponInfo;
-        gun.AmmoLeft = 5;
+        gun.AmmoLeft = gun.megazine = 0;
+        GameObject hint = UI.Get<GameObject>("reloadHints");
         PlayerHealth.TakeDamage(20f);
         var crate = Build(() =>
         {
@@ -439,13 +440,15 @@ public class ObjectiveTests : ObjectiveTest
         });
         Host.RunSeconds(1f);
         Assert.Equal(type == TypeStock.Bullet, crate.gameObject.activeSelf);
+        Assert.True(hint.activeSelf);
 
         Input.SetButtonDown("Interact");
         Host.RunFrames(2);
         Input.SetButtonUp("Interact");
 
         Assert.False(crate.gameObject.activeSelf);
-        Assert.Equal(type == TypeStock.Bullet ? 30 : 5, gun.AmmoLeft);
+        Assert.Equal(type == TypeStock.Bullet ? 30 : 0, gun.AmmoLeft);
+        Assert.Equal(type == TypeStock.Health, hint.activeSelf);
         Assert.Equal(type == TypeStock.Bullet ? 280f : 300f, PlayerHealth.health);
     }
 
