@@ -132,6 +132,7 @@ namespace Belderix
             if(health != null)
             {
                 health.Respawn();
+                GameController.Instance.IsAlertEnemy = true;
             }
             gameObject.SetActive(false);
         }

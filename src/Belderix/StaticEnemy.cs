@@ -194,6 +194,7 @@ namespace Belderix
         //Called When Death
         private void Death()
         {
+            if (!IsAlive) return;
             ResetTimer();
             IsAlive = false;
             anim.SetTrigger("Die");

@@ -190,6 +190,17 @@ namespace Game.Tests
             Host.RunSeconds(2.5f);
             Assert.InRange(gun.AmmoLeft, 25, 30);
             Assert.Equal(2, gun.megazine);
+
+            Health health = Gc.mainPlayer.GetComponent<Health>();
+            health.Invincible = false;
+            health.TakeDamage(300f);
+            Gc.cPurchase.NegativeButtonClick();
+            Host.RunSeconds(1f);
+            Assert.Null(bot.Target);
+            Gc.Get<GoingToDie>("goingToDie").Get<Button>("watchVideo").onClick.Invoke();
+            Host.RunSeconds(1f);
+            Assert.Same(Gc.mainPlayer.transform, bot.Target);
+            Assert.True(health.health < 300f);
             Assert.Empty(Host.Exceptions);
         }
 

@@ -154,6 +154,15 @@ public class EnemyTests : ObjectiveTest
         Assert.False(zombie.IsAlert);
     }
 
+    /// <summary>A barrel that blasts what lies on the mask's layers when its health runs out.</summary>
+    private static ExplosiveItem Barrel(Vector3 at, int mask)
+    {
+        var item = Make<ExplosiveItem>("Barrel").Set("effectMask", (LayerMask)mask).Fill();
+        item.transform.position = at;
+        item.Add<ObjectHealth>().Set("health", 10f).Add<Rigidbody>().Add<MeshRenderer>();
+        return item;
+    }
+
     [Fact]
     public void ShotBarrelExplodesDamagingHealthsInRangeLessWithDistance()
     {
@@ -166,9 +175,7 @@ public class EnemyTests : ObjectiveTest
         ObjectHealth crate = null;
         var barrel = Build(() =>
         {
-            var item = Make<ExplosiveItem>("Barrel").Set("effectMask", (LayerMask)(1 << 12)).Fill();
-            item.transform.position = at;
-            item.Add<ObjectHealth>().Set("health", 10f).Add<Rigidbody>().Add<MeshRenderer>();
+            var item = Barrel(at, 1 << 12);
             guard = Guard(at + new Vector3(10f, 0f, 0f));
             crate = Make<ObjectHealth>("Crate").Set("health", 1000f);
             crate.transform.position = at + new Vector3(0f, 0f, 4f);
@@ -190,6 +197,12 @@ public class EnemyTests : ObjectiveTest
         Assert.NotEqual(Vector3.zero, barrel.GetComponent<Rigidbody>().velocity);
         Assert.False(barrel.GetComponent<MeshRenderer>().enabled);
         Assert.True(barrel.Get<GameObject>("itemEffect").activeSelf);
+
+        var second = Build(() => Barrel(at + new Vector3(0f, 0f, -10f), (1 << 12) | 1));
+        Hit(second, 10f);
+        Host.RunSeconds(1f);
+        Assert.Equal(2, Mission.KillCount);
+        Assert.Equal(1, Count(Ach.RPG));
     }
 
     [Fact]

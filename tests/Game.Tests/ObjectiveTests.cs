@@ -365,7 +365,9 @@ public class ObjectiveTests : ObjectiveTest
         return Build(() =>
         {
             var rcc = Make<Rcc_VehicleControl>("VehicleControl").Fill();
-            rcc.vehicle = Make<Rcc_Vehicle>("Car", null, false).Add<BoxCollider>().gameObject;
+            var body = Make<Rcc_Vehicle>("Car", null, false).Add<BoxCollider>();
+            body.size = new Vector3(2f, 3f, 4f);
+            rcc.vehicle = body.gameObject;
             return rcc;
         });
     }
@@ -373,7 +375,10 @@ public class ObjectiveTests : ObjectiveTest
     private static Belderix.BattleRoyal.AI Bot() => Build(() =>
     {
         var bot = Make<Belderix.BattleRoyal.AI>("Bot").Fill();
-        Make<Belderix.BattleRoyal.AIWeapon>("Gun", bot.transform).Fill();
+        var gun = Make<Belderix.BattleRoyal.AIWeapon>("Gun", bot.transform).Fill();
+        gun.GunUser = bot.gameObject;
+        gun.Damage = 20f;
+        gun.bulletspawn.SetParent(gun.BulletSpawner, false);
         bot.Add<Animator>().Add<BoxCollider>();
         return bot;
     });
@@ -385,6 +390,7 @@ public class ObjectiveTests : ObjectiveTest
         Rcc_VehicleControl rcc = Vehicles(out Rcc_DummyVehicle dummy);
         var bot = Bot();
         Host.Frame();
+        Player.transform.position = dummy.transform.position;
         float z = Player.transform.position.z;
 
         Enter(dummy);
@@ -396,7 +402,8 @@ public class ObjectiveTests : ObjectiveTest
         Assert.False(dummy.gameObject.activeSelf || Player.activeSelf);
         Assert.Equal(new Vector3(20f, 0f, 5f), rcc.vehicle.transform.position);
         rcc.vehicle.transform.position += new Vector3(0f, 0f, 30f);
-        rcc.vehicle.GetComponent<Rcc_Vehicle>().TakeDamage(new CharacterDB.Damage { value = 20f, enemy = bot, weapon = InventoryType.AR });
+        GameController.Instance.Set("IsAlertEnemy", true);
+        Host.RunSeconds(1f);
         Assert.Equal(280f, PlayerHealth.health);
         rcc.vehicle.SendMessage("OnCollisionEnter", new Collision(bot.GetComponent<Collider>()));
         Assert.True(bot.GetComponent<Animator>().GetBool("Dead"));

@@ -43,7 +43,7 @@ namespace Belderix.BattleRoyal
 
         /// <summary>
         /// Fires one shot from the gun's bullet spawn: spends a round, spreads the next shot and
-        /// damages the player when the shot hits him.
+        /// damages the player when the shot hits him, or the car he drives.
         /// </summary>
         private void Fire()
         {
@@ -53,9 +53,14 @@ namespace Belderix.BattleRoyal
             RaycastHit hit;
             if (Physics.Raycast(new Ray(weapon.bulletspawn.position, weapon.bulletspawn.forward), out hit, weapon.range))
             {
+                CharacterDB.Damage damage = new CharacterDB.Damage() { value = weapon.Damage, info = info, weapon = weapon.ivType, enemy = this };
                 if (hit.collider.transform.root.gameObject.tag == "Player")
                 {
-                    hit.collider.transform.root.GetComponent<Health>().TakeDamage(new CharacterDB.Damage() { value = weapon.Damage, info = info, weapon = weapon.ivType, enemy = this });
+                    hit.collider.transform.root.GetComponent<Health>().TakeDamage(damage);
+                }
+                else if (hit.collider.GetComponentInParent<Rcc_Vehicle>())
+                {
+                    hit.collider.GetComponentInParent<Rcc_Vehicle>().TakeDamage(damage);
                 }
             }
         }
