@@ -20,14 +20,6 @@ namespace UnityStandardAssets.Cameras
 
         [SerializeField] private Transform m_Target;
 
-        public Transform Target
-        {
-            get
-            {
-                return m_Target;
-            }
-        }
-
         public void SetTarget(Transform newTransform)
         {
             m_Target = newTransform;

@@ -6,20 +6,10 @@ using System.Collections.Generic;
 namespace Photon
 {
     /// <summary>
-    /// Base class of networked scripts: a MonoBehaviour that reaches the PhotonView on its GameObject.
+    /// Base class of networked scripts.
     /// </summary>
     public class MonoBehaviour : UnityEngine.MonoBehaviour
     {
-        /// <summary>
-        /// The PhotonView on the same GameObject.
-        /// </summary>
-        public PhotonView photonView
-        {
-            get
-            {
-                return GetComponent<PhotonView>();
-            }
-        }
     }
 }
 

@@ -333,7 +333,6 @@ namespace UnityEngine
             }
             foreach (GameObject go in objects.Where(g => g.transform.parent == null && !g.dontDestroy).ToArray()) DestroyNow(go);
             ActiveScene = name;
-            Time.LevelLoaded();
             Build(builder);
         }
 
@@ -344,7 +343,7 @@ namespace UnityEngine
             foreach (AsyncOperation op in loads.ToArray())
             {
                 op.progress = Mathf.Min(0.9f, op.progress + 0.3f);
-                if (op.progress >= 0.9f && op.allowSceneActivation)
+                if (op.progress >= 0.9f)
                 {
                     loads.Remove(op);
                     pendingScene = op.sceneName;
@@ -445,7 +444,6 @@ namespace UnityEngine
                 r.waitingOn = current;
                 r.frame = Time.frameCount;
                 if (current is WaitForSeconds ws) r.until = Time.time + ws.seconds;
-                if (current is WaitForSecondsRealtime wr) r.until = Time.unscaledTime + wr.waitTime;
                 return;
             }
         }
@@ -460,8 +458,6 @@ namespace UnityEngine
                     return kind == WaitKind.EndOfFrame;
                 case WaitForSeconds _:
                     return kind == WaitKind.Frame && Time.time >= r.until;
-                case WaitForSecondsRealtime _:
-                    return kind == WaitKind.Frame && Time.unscaledTime >= r.until;
                 case CustomYieldInstruction custom:
                     return kind == WaitKind.Frame && !custom.keepWaiting;
                 case Coroutine c:
@@ -542,20 +538,6 @@ namespace UnityEngine
         }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        public float waitTime;
-        private readonly float until;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            waitTime = time;
-            until = Time.unscaledTime + time;
-        }
-
-        public override bool keepWaiting => Time.unscaledTime < until;
-    }
-
     public sealed class WaitUntil : CustomYieldInstruction
     {
         private readonly Func<bool> predicate;
@@ -568,24 +550,11 @@ namespace UnityEngine
         public override bool keepWaiting => !predicate();
     }
 
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting => predicate();
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         internal string sceneName;
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     #endregion

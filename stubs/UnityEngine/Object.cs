@@ -17,8 +17,6 @@ namespace UnityEngine
 
         public virtual string name { get => objectName; set => objectName = value; }
 
-        public int GetInstanceID() => instanceId;
-
         public override string ToString() => name + " (" + GetType().Name + ")";
 
         private static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
@@ -71,8 +69,6 @@ namespace UnityEngine
                     break;
             }
         }
-
-        public static void DestroyImmediate(Object obj) => Destroy(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {

@@ -49,11 +49,9 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        private Vector3[] positions = new Vector3[2];
-
-        public void SetPosition(int index, Vector3 position) => positions[index] = position;
-
-        public Vector3 GetPosition(int index) => positions[index];
+        public void SetPosition(int index, Vector3 position)
+        {
+        }
     }
 
     public class TextMesh : Component

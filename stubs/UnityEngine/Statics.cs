@@ -14,9 +14,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = Host.FrameTime;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time - levelLoadTime;
-        private static float levelLoadTime;
 
         internal static void Advance(float step)
         {
@@ -27,11 +24,9 @@ namespace UnityEngine
             time += deltaTime;
         }
 
-        internal static void LevelLoaded() => levelLoadTime = time;
-
         internal static void ResetClock()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = levelLoadTime = 0f;
+            time = deltaTime = unscaledTime = unscaledDeltaTime = 0f;
             timeScale = 1f;
             frameCount = 0;
         }
@@ -41,17 +36,10 @@ namespace UnityEngine
     {
         public static void Log(object message) => Host.Write(message?.ToString() ?? "Null");
         public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogWarning(object message) => Host.Write("[Warning] " + message);
         public static void LogError(object message) => Host.Write("[Error] " + message);
         public static void LogError(object message, Object context) => LogError(message);
-        public static void LogException(Exception exception) => Host.Write("[Exception] " + exception);
 
         public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f)
         {
         }
     }
@@ -67,12 +55,7 @@ namespace UnityEngine
         public static void SetString(string key, string value) => values[key] = value;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
-
-        public static void Save()
-        {
-        }
     }
 
     public static class Random
@@ -97,34 +80,13 @@ namespace UnityEngine
                 return v;
             }
         }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                Vector2 v;
-                do
-                {
-                    v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-                }
-                while (v.sqrMagnitude > 1f);
-                return v;
-            }
-        }
     }
-
-    public enum RuntimePlatform { Android, IPhonePlayer, LinuxPlayer }
 
     public static class Application
     {
         public static string productName { get; set; } = "Game";
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static bool isEditor => false;
-        public static int targetFrameRate { get; set; } = -1;
 
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
-
-        public static void Quit() => Debug.Log("Application.Quit");
     }
 
     public enum KeyCode { None, Space, Escape, Return, T }
@@ -134,10 +96,7 @@ namespace UnityEngine
     {
         public static Vector3 mousePosition => Vector3.zero;
         public static bool GetKey(KeyCode key) => false;
-        public static bool GetKeyDown(KeyCode key) => false;
         public static float GetAxis(string axisName) => 0f;
-        public static bool GetMouseButton(int button) => false;
-        public static bool GetMouseButtonDown(int button) => false;
         public static int touchCount => 0;
     }
 
@@ -190,21 +149,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed class TextAreaAttribute : PropertyAttribute
-    {
-        public TextAreaAttribute()
-        {
-        }
-
-        public TextAreaAttribute(int minLines, int maxLines)
-        {
-        }
-    }
-
-    public sealed class MultilineAttribute : PropertyAttribute
-    {
-    }
-
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
@@ -249,41 +193,19 @@ namespace UnityEngine
         public int order { get; set; }
     }
 
-    [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
-    public sealed class DisallowMultipleComponent : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
-    public sealed class ExecuteInEditMode : Attribute
-    {
-    }
-
     #endregion
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
-    public enum LoadSceneMode { Single, Additive }
-
     public static class SceneManager
     {
         public static void LoadScene(string sceneName) => Host.RequestScene(sceneName);
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => Host.RequestScene(sceneName);
-
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             var op = new AsyncOperation { sceneName = sceneName };
             Host.AddLoad(op);
             return op;
         }
-
-        public static Scene GetActiveScene() => new Scene { name = Host.ActiveScene };
     }
 }
