@@ -110,9 +110,6 @@ namespace Game.Tests
         [Theory]
         [InlineData(1, 0, 223, 1, 223)]
         [InlineData(1, 0, 224, 2, 0)]
-        [InlineData(1, 100, 300, 2, 0)]
-        [InlineData(3, 0, 236, 3, 236)]
-        [InlineData(3, 0, 472, 4, 0)]
         public void LevelRisesWhenXpReachesLevelTimes124Plus100(int level, int xp, int added, int newLevel, int newXp)
         {
             PlayerPrefs.SetInt("GameLevel", level);

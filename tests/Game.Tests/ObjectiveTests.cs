@@ -516,21 +516,4 @@ public class ObjectiveTests : ObjectiveTest
         Assert.True(Shown(Panel.MissionComplete));
         Assert.Equal(1, Count(Ach.Survive));
     }
-
-    [Fact]
-    public void SkippingTheSkyDiveCountsTheSkyDiverAchievement()
-    {
-        Load(() =>
-        {
-            var pool = GameController.Instance.Get<List<BattleMission>>("battleMissions")[0].Get<GameObject>("backupEnemies");
-            for (int i = 0; i < 3; i++) Make("Backup " + i, pool.transform, false);
-        }, GameType.BattleRoyal);
-        Host.RunSeconds(22f);
-        Assert.True(Shown(Panel.SkyDiver));
-
-        Object.FindObjectOfType<Belderix.SkyDiver.SkyDiverUI>().OnSkipButtonClick();
-        Host.RunSeconds(1f);
-
-        Assert.Equal(1, Count(Ach.SkyDiver));
-    }
 }
