@@ -219,6 +219,10 @@ namespace Example
                 System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).FieldType);
             foreach (object group in groups) uiList.Add(group);
             ui.Set("_UIList", uiList).Fill();
+            var action = ui.Get<Button>("genericButton");
+            action.onClick.AddListener(ui.OnGenericButtonClick);
+            action.gameObject.SetActive(false);
+            Make<Button>("PauseButton", panels[GamePlayUI.Type.Player].transform).onClick.AddListener(ui.OnPausedButtonClick);
             indicators.ForEach(indicator => indicator.screenImage = Make(indicator.name + "Hit", ui.transform, false));
             panels[GamePlayUI.Type.MissionComplete].Add<Belderix.GamePlay.MissionCompleted>().Fill().Add<Image>();
             panels[GamePlayUI.Type.MissionFail].Add<Belderix.GamePlay.MissionFailed>().Fill();

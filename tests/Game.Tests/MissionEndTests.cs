@@ -71,7 +71,7 @@ namespace Game.Tests
             paused.Get<Slider>("sensitivitySlider").maxValue = 4f;
             for (int round = 0; round < 2; round++)
             {
-                UI.OnPausedButtonClick();
+                Panel(GamePlayUI.Type.Player).transform.Find("PauseButton").GetComponent<Button>().onClick.Invoke();
                 Host.RunSeconds(0.5f);
                 Assert.Equal(0f, Time.timeScale);
                 Assert.False(AudioListener.pause);

@@ -458,9 +458,11 @@ public class ObjectiveTests : ObjectiveTest
         Host.MakePrefab(db.Get<PickUpItem>("pickUpItemPrefab").gameObject);
         PickUpItem pickUp = Build(() => db.GetPickUpItem(Vector3.zero, new List<InventoryType> { InventoryType.Grenade, InventoryType.Health }));
 
+        Button action = UI.Get<Button>("genericButton");
+        Assert.False(action.gameObject.activeSelf);
         Enter(pickUp);
-        Assert.True(UI.Get<Button>("genericButton").gameObject.activeSelf);
-        UI.OnGenericButtonClick();
+        Assert.True(action.gameObject.activeSelf);
+        action.onClick.Invoke();
         Host.Frame();
 
         Assert.Equal(4f, Item(InventoryType.Grenade).amount);
