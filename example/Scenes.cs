@@ -79,7 +79,7 @@ namespace Example
                 name = type.ToString(), type = type, uiGroup = group, priceInCash = cash, priceInDollar = 0.99f, amount = amount,
                 pickAmount = amount > 0 ? amount : 1, IsDefault = isDefault, inappSKU = sku, discountSKU = discount ? sku + "_off" : "",
                 hasDiscountOffer = discount, amountTitle = "Amount", weaponShortDetails = type + " details", upgradeList = upgrades,
-                isReuse = group == InventoryGroup.Weapon, IsUpgrade = upgrades.Count > 0,
+                isReuse = group == InventoryGroup.Weapon, IsUpgrade = upgrades.Count > 0, isDirectApply = type == InventoryType.Drinks,
                 ivSprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero, 100f),
             };
         }

@@ -370,7 +370,6 @@ namespace Game.Tests
             GameController gc = Play();
             InputControl input = gc.mainPlayer.GetComponent<InputControl>();
             Details drinks = Generic.Instance.ivDetail.getCurrentDetail(InventoryType.Drinks);
-            drinks.isDirectApply = true;
             object stamina = input.Get<object>("stamina").Set("current", 0.01f);
             SetAxis("Vertical", 1f);
             Host.RunFrames(2);
