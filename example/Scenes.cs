@@ -62,6 +62,17 @@ namespace Example
             });
         }
 
+        /// <summary>The sound controller, with a blank placeholder clip for each sound it plays.</summary>
+        private static void MakeSounds()
+        {
+            var sounds = new List<SoundController.Sound>();
+            foreach (SoundController.SoundType type in System.Enum.GetValues(typeof(SoundController.SoundType)))
+            {
+                sounds.Add(new SoundController.Sound { type = type, clip = AudioClip.Create(type.ToString(), 1, 1, 44100, false) });
+            }
+            Make<SoundController>("SoundController").Set("sounds", sounds).Fill();
+        }
+
         public static MissionDetail.Mission Mission(int no) => new MissionDetail.Mission { No = no, Title = "Mission " + no, Cash = 500 * no, Xp = 100 * no };
 
         private static Details Item(InventoryType type, InventoryGroup group, int cash, float amount = 0, bool isDefault = false, string sku = "", bool discount = false)
@@ -125,7 +136,7 @@ namespace Example
             {
                 store.itemModels.models.Add(new ItemModels.Model { type = type, model = Make(type + " Model", store.itemModels.transform, false) });
             }
-            Make<SoundController>("SoundController").Fill();
+            MakeSounds();
             group.Set("ItemPrefab", tilePrefab).Fill();
             group.gameObject.SetActive(true);
         }
@@ -264,7 +275,7 @@ namespace Example
             Make<Image>("Flag", joined.transform);
             Make<Text>("Name", joined.transform);
 
-            Make<SoundController>("SoundController").Fill();
+            MakeSounds();
             Make<ScreenFader>("ScreenFader").Fill().Add<CanvasGroup>();
             Make<Belderix.Achievements.AchievementsManager>("Achievements");
             Make<InventorySystem>("InventorySystem").Fill();

@@ -40,6 +40,7 @@ namespace Game.Tests
             Assert.Equal("1000", TextOf(done, "cash"));
             Assert.False(gc.gameBox.gameObject.activeSelf);
             Assert.False(twice.gameObject.activeSelf);
+            Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Error]"));
             Assert.Empty(Host.Exceptions);
         }
 
