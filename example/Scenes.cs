@@ -187,6 +187,7 @@ namespace Example
             var body = player.AddComponent<BoxCollider>();
             body.center = new Vector3(0f, 1f, 0f);
             body.size = new Vector3(0.6f, 2f, 0.6f);
+            player.AddComponent<Hitmark>().HealthScript = player.GetComponent<Health>();
             var indicators = player.AddComponent<ScreenIndicator>().Get<List<ScreenIndicator.Indicator>>("indicators");
 
             var missions = new List<MissionHandler>();

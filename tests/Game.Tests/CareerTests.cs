@@ -199,20 +199,18 @@ namespace Game.Tests
             Assert.True(anim.GetBool("ExitCover"));
             SetAxis("Vertical", 0f);
 
-            var hitbox = SceneKit.Make<Hitmark>("Hitbox", player.transform);
-            hitbox.HealthScript = player.GetComponent<Health>();
-            hitbox.Add<BoxCollider>();
+            Collider body = player.GetComponent<Collider>();
             var bottom = SceneKit.Make<LaddeTriggers>("LadderBottom");
             bottom.Starter = true;
             bottom.LadderPos = SceneKit.Make("LadderPos").transform;
             bottom.LadderPos.position = new Vector3(20f, 0f, 8f);
             SetButtonDown("Interact");
             Host.Frame();
-            bottom.SendMessage("OnTriggerStay", hitbox.GetComponent<Collider>());
+            bottom.SendMessage("OnTriggerStay", body);
             SetButtonUp("Interact");
             Host.Frame();
             Assert.Equal(new Vector3(20f, 0f, 8f), player.transform.position);
-            SceneKit.Make<LaddeTriggers>("LadderTop").SendMessage("OnTriggerEnter", hitbox.GetComponent<Collider>());
+            SceneKit.Make<LaddeTriggers>("LadderTop").SendMessage("OnTriggerEnter", body);
             Assert.False(player.GetComponent<LadderControl>().isClimbing);
 
             var parkour = player.AddComponent<ParkourDetecter>().Fill();
