@@ -287,6 +287,7 @@ namespace Example
             Make<Ralnetia.OffScreenIndicator>("OffScreenIndicator");
             Make<bl_MiniMap>("MiniMap");
             gc.Fill();
+            gc.rPurchase.Set("items", new List<RevivePurchase.Item> { new RevivePurchase.Item { title = "Revive x3", sku = "revive_3", defaultPrice = 0.99f, reward = 3 } });
             gc.gameObject.SetActive(true);
         }
 

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using Belderix;
 using Belderix.Enum;
 using Belderix.Inventory;
@@ -322,7 +321,6 @@ namespace Game.Tests
         {
             PlayerPrefs.SetInt("RevivePack", packs);
             GameController gc = Play(2);
-            gc.rPurchase.Set("items", new List<RevivePurchase.Item> { new RevivePurchase.Item { title = "Revive x3", sku = "revive_3", defaultPrice = 0.99f, reward = 3 } });
             gc.mainPlayer.GetComponent<Health>().TakeDamage(150f);
             gc.cPurchase.NegativeButtonClick();
             Host.RunSeconds(10.5f);
