@@ -62,6 +62,17 @@ namespace Example
             });
         }
 
+        /// <summary>The sound controller, with a blank placeholder clip for each sound it plays.</summary>
+        private static void MakeSounds()
+        {
+            var sounds = new List<SoundController.Sound>();
+            foreach (SoundController.SoundType type in System.Enum.GetValues(typeof(SoundController.SoundType)))
+            {
+                sounds.Add(new SoundController.Sound { type = type, clip = AudioClip.Create(type.ToString(), 1, 1, 44100, false) });
+            }
+            Make<SoundController>("SoundController").Set("sounds", sounds).Fill();
+        }
+
         public static MissionDetail.Mission Mission(int no) => new MissionDetail.Mission { No = no, Title = "Mission " + no, Cash = 500 * no, Xp = 100 * no };
 
         private static Details Item(InventoryType type, InventoryGroup group, int cash, float amount = 0, bool isDefault = false, string sku = "", bool discount = false)
@@ -81,7 +92,7 @@ namespace Example
                 name = type.ToString(), type = type, uiGroup = group, priceInCash = cash, priceInDollar = 0.99f, amount = amount,
                 pickAmount = amount > 0 ? amount : 1, IsDefault = isDefault, inappSKU = sku, discountSKU = discount ? sku + "_off" : "",
                 hasDiscountOffer = discount, amountTitle = "Amount", weaponShortDetails = type + " details", upgradeList = upgrades,
-                isReuse = group == InventoryGroup.Weapon, IsUpgrade = upgrades.Count > 0,
+                isReuse = group == InventoryGroup.Weapon, IsUpgrade = upgrades.Count > 0, isDirectApply = type == InventoryType.Drinks,
                 ivSprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero, 100f),
             };
         }
@@ -127,7 +138,7 @@ namespace Example
             {
                 store.itemModels.models.Add(new ItemModels.Model { type = type, model = Make(type + " Model", store.itemModels.transform, false) });
             }
-            Make<SoundController>("SoundController").Fill();
+            MakeSounds();
             group.Set("ItemPrefab", tilePrefab).Fill();
             group.gameObject.SetActive(true);
         }
@@ -177,6 +188,7 @@ namespace Example
             var body = player.AddComponent<BoxCollider>();
             body.center = new Vector3(0f, 1f, 0f);
             body.size = new Vector3(0.6f, 2f, 0.6f);
+            player.AddComponent<Hitmark>().HealthScript = player.GetComponent<Health>();
             var indicators = player.AddComponent<ScreenIndicator>().Get<List<ScreenIndicator.Indicator>>("indicators");
 
             var missions = new List<MissionHandler>();
@@ -221,6 +233,10 @@ namespace Example
             foreach (object group in groups) uiList.Add(group);
             ui.Set("_UIList", uiList).Fill();
             ui.Get<CanvasRenderer>("reloading").gameObject.SetActive(false);
+            var action = ui.Get<Button>("genericButton");
+            action.onClick.AddListener(ui.OnGenericButtonClick);
+            action.gameObject.SetActive(false);
+            Make<Button>("PauseButton", panels[GamePlayUI.Type.Player].transform).onClick.AddListener(ui.OnPausedButtonClick);
             indicators.ForEach(indicator => indicator.screenImage = Make(indicator.name + "Hit", ui.transform, false));
             panels[GamePlayUI.Type.MissionComplete].Add<Belderix.GamePlay.MissionCompleted>().Fill().Add<Image>();
             panels[GamePlayUI.Type.MissionFail].Add<Belderix.GamePlay.MissionFailed>().Fill();
@@ -262,7 +278,7 @@ namespace Example
             Make<Image>("Flag", joined.transform);
             Make<Text>("Name", joined.transform);
 
-            Make<SoundController>("SoundController").Fill();
+            MakeSounds();
             Make<ScreenFader>("ScreenFader").Fill().Add<CanvasGroup>();
             Make<Belderix.Achievements.AchievementsManager>("Achievements");
             Make<InventorySystem>("InventorySystem").Fill();
@@ -273,6 +289,7 @@ namespace Example
             Make<Ralnetia.OffScreenIndicator>("OffScreenIndicator");
             Make<bl_MiniMap>("MiniMap");
             gc.Fill();
+            gc.rPurchase.Set("items", new List<RevivePurchase.Item> { new RevivePurchase.Item { title = "Revive x3", sku = "revive_3", defaultPrice = 0.99f, reward = 3 } });
             gc.gameObject.SetActive(true);
         }
 

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using Belderix;
 using Belderix.Enum;
 using Belderix.Inventory;
@@ -199,20 +198,18 @@ namespace Game.Tests
             Assert.True(anim.GetBool("ExitCover"));
             SetAxis("Vertical", 0f);
 
-            var hitbox = SceneKit.Make<Hitmark>("Hitbox", player.transform);
-            hitbox.HealthScript = player.GetComponent<Health>();
-            hitbox.Add<BoxCollider>();
+            Collider body = player.GetComponent<Collider>();
             var bottom = SceneKit.Make<LaddeTriggers>("LadderBottom");
             bottom.Starter = true;
             bottom.LadderPos = SceneKit.Make("LadderPos").transform;
             bottom.LadderPos.position = new Vector3(20f, 0f, 8f);
             SetButtonDown("Interact");
             Host.Frame();
-            bottom.SendMessage("OnTriggerStay", hitbox.GetComponent<Collider>());
+            bottom.SendMessage("OnTriggerStay", body);
             SetButtonUp("Interact");
             Host.Frame();
             Assert.Equal(new Vector3(20f, 0f, 8f), player.transform.position);
-            SceneKit.Make<LaddeTriggers>("LadderTop").SendMessage("OnTriggerEnter", hitbox.GetComponent<Collider>());
+            SceneKit.Make<LaddeTriggers>("LadderTop").SendMessage("OnTriggerEnter", body);
             Assert.False(player.GetComponent<LadderControl>().isClimbing);
 
             var parkour = player.AddComponent<ParkourDetecter>().Fill();
@@ -324,7 +321,6 @@ namespace Game.Tests
         {
             PlayerPrefs.SetInt("RevivePack", packs);
             GameController gc = Play(2);
-            gc.rPurchase.Set("items", new List<RevivePurchase.Item> { new RevivePurchase.Item { title = "Revive x3", sku = "revive_3", defaultPrice = 0.99f, reward = 3 } });
             gc.mainPlayer.GetComponent<Health>().TakeDamage(150f);
             gc.cPurchase.NegativeButtonClick();
             Host.RunSeconds(10.5f);
@@ -370,7 +366,6 @@ namespace Game.Tests
             GameController gc = Play();
             InputControl input = gc.mainPlayer.GetComponent<InputControl>();
             Details drinks = Generic.Instance.ivDetail.getCurrentDetail(InventoryType.Drinks);
-            drinks.isDirectApply = true;
             object stamina = input.Get<object>("stamina").Set("current", 0.01f);
             SetAxis("Vertical", 1f);
             Host.RunFrames(2);
