@@ -53,7 +53,7 @@ namespace Example
                 Item(InventoryType.Pistol, InventoryGroup.Weapon, 0, isDefault: true),
                 Item(InventoryType.AR, InventoryGroup.Weapon, 500),
                 Item(InventoryType.AWP, InventoryGroup.Weapon, 1500, sku: "awp", discount: true),
-                Item(InventoryType.Grenade, InventoryGroup.Gift, 100, amount: 2),
+                Item(InventoryType.Grenade, InventoryGroup.Weapon, 100, amount: 2),
                 Item(InventoryType.Bomb, InventoryGroup.Gift, 200, amount: 1),
                 Item(InventoryType.DefuseKit, InventoryGroup.Gift, 200, amount: 1),
                 Item(InventoryType.Health, InventoryGroup.Gift, 150, amount: 1, sku: "health_pack"),
@@ -77,8 +77,10 @@ namespace Example
 
         private static Details Item(InventoryType type, InventoryGroup group, int cash, float amount = 0, bool isDefault = false, string sku = "", bool discount = false)
         {
+            // A store item with an amount is a consumable that the store tops up; the others are guns.
+            bool gun = group == InventoryGroup.Weapon && amount == 0;
             var upgrades = new List<Details.Upgrade>();
-            if (group == InventoryGroup.Weapon)
+            if (gun)
             {
                 // The guns' base stats: a 30-round clip, a round each 0.5 s, 25 damage, 100 units of range.
                 var stats = new Dictionary<InventoryUpgradeType, float> { { InventoryUpgradeType.ClipSize, 30 }, { InventoryUpgradeType.FireRate, 50 }, { InventoryUpgradeType.Damage, 25 }, { InventoryUpgradeType.Range, 100 } };
@@ -92,7 +94,7 @@ namespace Example
                 name = type.ToString(), type = type, uiGroup = group, priceInCash = cash, priceInDollar = 0.99f, amount = amount,
                 pickAmount = amount > 0 ? amount : 1, IsDefault = isDefault, inappSKU = sku, discountSKU = discount ? sku + "_off" : "",
                 hasDiscountOffer = discount, amountTitle = "Amount", weaponShortDetails = type + " details", upgradeList = upgrades,
-                isReuse = group == InventoryGroup.Weapon, IsUpgrade = upgrades.Count > 0, isDirectApply = type == InventoryType.Drinks,
+                isReuse = gun, IsUpgrade = upgrades.Count > 0, isDirectApply = type == InventoryType.Drinks,
                 ivSprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero, 100f),
             };
         }

@@ -211,6 +211,7 @@ public class EnemyTests : ObjectiveTest
         ThrowGrenade hand = null;
         Load(() =>
         {
+            Item(Belderix.Enum.InventoryType.Grenade).amount = 2;
             var grenade = Make<PlayerGrenade>("Grenade").Fill();
             grenade.detail.maskLayer = (1 << 12) | (1 << 13);
             Host.MakePrefab(grenade.gameObject);

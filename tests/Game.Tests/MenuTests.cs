@@ -154,7 +154,7 @@ namespace Game.Tests
             PlayerPrefs.SetInt("GameCash", 2000);
             Menu();
             ItemGroupHandler group = Store();
-            Assert.Equal(new[] { "Knife", "Pistol", "AR", "AWP" }, group.Items.Select(i => i.name));
+            Assert.Equal(new[] { "Knife", "Pistol", "AR", "AWP", "Grenade" }, group.Items.Select(i => i.name));
 
             Select(group, "AR");
             Assert.Equal("AR 500", Shown(group, "nameText") + " " + Shown(group, "cashPrice"));
@@ -191,15 +191,12 @@ namespace Game.Tests
         {
             PlayerPrefs.SetInt("GameCash", 300);
             Menu();
-            Details grenade = Generic.Instance.ivDetail.getCurrentDetail(InventoryType.Grenade);
-            grenade.uiGroup = InventoryGroup.Weapon;
-            grenade.isReuse = false;
             ItemGroupHandler group = Store();
             Select(group, "Grenade");
-            Assert.Equal("02", Shown(group, "amounText"));
+            Assert.Equal("00", Shown(group, "amounText"));
 
             group.Get<Button>("addItemButton").onClick.Invoke();
-            Assert.Equal("04", Shown(group, "amounText"));
+            Assert.Equal("02", Shown(group, "amounText"));
             Assert.Equal(200, PlayerPrefs.GetInt("GameCash"));
             Assert.Equal("200", Shown(InventoryStore.Instance, "cashText"));
         }
@@ -281,7 +278,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "Grenade", "Health" }, cards.Cast<Transform>().Select(c => c.name));
             store.Get<Button>("Collect").onClick.Invoke();
             Host.RunSeconds(2f);
-            Assert.Equal(4f, Generic.Instance.ivDetail.getCurrentDetail(InventoryType.Grenade).amount);
+            Assert.Equal(2f, Generic.Instance.ivDetail.getCurrentDetail(InventoryType.Grenade).amount);
             Assert.Equal(2f, Generic.Instance.ivDetail.getCurrentDetail(InventoryType.Health).amount);
             Assert.Equal(1, PlayerPrefs.GetInt(Today));
             Assert.False(open.gameObject.activeSelf);

@@ -475,7 +475,7 @@ public class ObjectiveTests : ObjectiveTest
         action.onClick.Invoke();
         Host.Frame();
 
-        Assert.Equal(4f, Item(InventoryType.Grenade).amount);
+        Assert.Equal(2f, Item(InventoryType.Grenade).amount);
         Assert.Equal(2f, Item(InventoryType.Health).amount);
         Assert.Equal("Health", Message);
         Assert.False(pickUp);

@@ -37,7 +37,7 @@ namespace Game.Tests
             generic.RevivePack = -1;
             generic.gameData.MissionCompleted(1);
             generic.ivDetail.getCurrentDetail(InventoryType.AR).Purchased();
-            generic.ivDetail.PickItem(InventoryType.Grenade, 3);
+            generic.ivDetail.PickItem(InventoryType.Health, 3);
 
             MenuTests.Restart();
             generic = Generic.Instance;
@@ -47,7 +47,7 @@ namespace Game.Tests
             Details ar = generic.ivDetail.getCurrentDetail(InventoryType.AR);
             Assert.True(ar.purchased && ar.picked);
             Assert.Equal(1f, ar.amount);
-            Assert.Equal(5f, generic.ivDetail.getCurrentDetail(InventoryType.Grenade).amount);
+            Assert.Equal(4f, generic.ivDetail.getCurrentDetail(InventoryType.Health).amount);
             Assert.Empty(Host.Exceptions);
         }
 
@@ -70,14 +70,14 @@ namespace Game.Tests
         {
             Host.Build(Scenes.MakeGeneric);
             InventoryDetail iv = Generic.Instance.ivDetail;
-            Details knife = iv.getCurrentDetail(InventoryType.Knife), ar = iv.getCurrentDetail(InventoryType.AR), grenade = iv.getCurrentDetail(InventoryType.Grenade);
+            Details knife = iv.getCurrentDetail(InventoryType.Knife), ar = iv.getCurrentDetail(InventoryType.AR), health = iv.getCurrentDetail(InventoryType.Health);
             Assert.True(knife.purchased && knife.picked);
             Assert.False(ar.purchased || ar.picked);
-            Assert.True(grenade.picked && !grenade.purchased);
+            Assert.True(health.picked && !health.purchased);
 
             ar.amount = 5;
             Object.Destroy(iv);
-            Assert.Equal(new[] { 1, 0, 0, 0, 2 }, new[] { "Knife", "AR", "ARAmount", "Grenade", "GrenadeAmount" }.Select(PlayerPrefs.GetInt));
+            Assert.Equal(new[] { 1, 0, 0, 0, 1 }, new[] { "Knife", "AR", "ARAmount", "Health", "HealthAmount" }.Select(PlayerPrefs.GetInt));
         }
 
         [Fact]
