@@ -154,13 +154,14 @@ namespace Example
             var gc = Make<GameController>("GameController", null, false);
 
             var rig = Make("CameraRig");
-            var camera = Make<Camera>("Camera", rig.transform);
+            var pivot = Make("pivot", rig.transform).transform;
+            var camera = Make<Camera>("Camera", pivot);
             camera.tag = "MainCamera";
-            rig.AddComponent<CameraRig>().Fill();
             gc.mainCamera = rig;
 
             var player = Make("Player");
             player.tag = "Player";
+            rig.AddComponent<CameraRig>().Set("target", player.transform).Set("pivot", pivot);
             player.AddComponent<Animator>();
             var states = player.AddComponent<AnimStates>();
             states.CamRig = rig.GetComponent<CameraRig>();
@@ -169,7 +170,10 @@ namespace Example
             {
                 var weapon = Make<WeaponDetail>(type.ToString(), player.transform, false);
                 weapon.ivType = type;
-                weapon.Add<WeaponInfo>().Fill().megazine = 3;
+                var gun = weapon.Add<WeaponInfo>().Fill();
+                gun.megazine = 3;
+                // The muzzle, ahead of the player's body collider.
+                gun.bulletspawn.localPosition = new Vector3(0f, 0f, 0.5f);
                 weapons.Add(weapon);
             }
             player.AddComponent<WeaponControl>().Set("weapons", weapons).Set("WeaponIndex", 1);

@@ -18,7 +18,6 @@ public class EnemyTests : ObjectiveTest
     /// <summary>An alert static enemy with its health and body, 20 units in front of the player.</summary>
     private static StaticEnemy Turret(StaticEnemy.Type type) => Build(() =>
     {
-        Body(Player);
         var enemy = Make<StaticEnemy>(type.ToString()).Set("damage", 20f).Set("fireRate", 10f);
         enemy.transform.position = Player.transform.position + new Vector3(0f, 0f, 20f);
         enemy.enemyType = type;
@@ -77,6 +76,18 @@ public class EnemyTests : ObjectiveTest
         Assert.False(reloading.activeSelf);
         Assert.Equal("30", hud.Ammo.text);
         Assert.Equal("2", hud.Magazine.text);
+
+        // The look pad tilts the view 28 degrees up: the aim meets a zombie's head 5 units over the muzzle.
+        BasicAI zombie = Build(() => Zombie(null, speed: 0f));
+        zombie.transform.position = Player.transform.position + new Vector3(0f, 0f, 10f);
+        zombie.transform.Find("Head").localPosition = new Vector3(0f, 5f, 0f);
+        Input.SetAxis("Mouse Y", 28f);
+        Host.Frame();
+        Input.SetAxis("Mouse Y", 0f);
+        Input.SetButtonDown("Fire1");
+        Host.RunSeconds(0.3f);
+        Input.SetButtonUp("Fire1");
+        Assert.Equal(50f, zombie.Get<float>("health"));
     }
 
     /// <summary>A pooled zombie (inactive unless placed) with a head and a leg hit point on layer 13.</summary>
