@@ -97,7 +97,7 @@ namespace Belderix
 
             yield return null;
 
-            if (openRotationObj.transform.localEulerAngles == openAngle)
+            if (tempTime * openSpeed >= 1f)
             {
                 isOpen = true;
                 StopCoroutine(OpenRotation());
@@ -116,7 +116,7 @@ namespace Belderix
 
             yield return null;
 
-            if (openRotationObj.transform.localEulerAngles == startAngle)
+            if (tempTime * openSpeed >= 1f)
             {
                 isOpen = false;
                 StopCoroutine(CloseRotation());

@@ -315,20 +315,33 @@ public class ObjectiveTests : ObjectiveTest
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
-    public void LockedDoorOpensToItsAngleWithALockKeyElseAsksToFindOne(bool hasKey)
+    public void LockedDoorOpensToItsAngleAndClosesWithALockKeyElseAsksToFindOne(bool hasKey)
     {
         Load();
         Item(InventoryType.LockKey).amount = hasKey ? 1f : 0f;
-        var door = Build(() => Trigger<KeySystem>("Door", IgnoredLayer.KeyTrigger).Set("openRotationObj", Make("Hinge")).Set("openAngle", new Vector3(0f, 90f, 0f)));
+        // A hatch tilted 85° on its hinge, that opens the other way round.
+        var door = Build(() => Trigger<KeySystem>("Door", IgnoredLayer.KeyTrigger).Set("openRotationObj", Make("Hinge")).Set("openAngle", new Vector3(0f, -90f, 0f)));
+        Transform hinge = door.Get<GameObject>("openRotationObj").transform;
+        hinge.localEulerAngles = new Vector3(85f, 30f, 0f);
         Host.Frame();
 
         Enter(door);
         Assert.Equal(hasKey ? Item(InventoryType.LockKey).ivSprite : null, hasKey ? UI.Get<Image>("iconImage").sprite : null);
         UI.OnGenericButtonClick();
+        Host.RunSeconds(0.1f);
+        Enter(door, false);
+        Enter(door);
         Host.RunSeconds(1f);
 
-        Assert.Equal(hasKey ? 90f : 0f, door.Get<GameObject>("openRotationObj").transform.localEulerAngles.y, 3);
+        Assert.Equal(hasKey ? 270f : 30f, hinge.localEulerAngles.y, 3);
         Assert.Equal(hasKey ? "" : "Find", Message);
+        // The button shown again while the door opened closes it; closed, the door shows the button once more.
+        UI.OnGenericButtonClick();
+        Host.RunSeconds(1f);
+        Assert.Equal(30f, hinge.localEulerAngles.y, 3);
+        Enter(door, false);
+        Enter(door);
+        Assert.Equal(hasKey, UI.Get<Button>("genericButton").gameObject.activeSelf);
     }
 
     [Fact]
