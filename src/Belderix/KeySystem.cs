@@ -66,8 +66,8 @@ namespace Belderix
 
         private void Open()
         {
-            StopCoroutine(AnimationDelay());
-            StartCoroutine(AnimationDelay());
+            StopCoroutine("AnimationDelay");
+            StartCoroutine("AnimationDelay");
         }
 
         IEnumerator AnimationDelay()
@@ -78,13 +78,13 @@ namespace Belderix
 
             if (isOpen)
             {
-                StopCoroutine(CloseRotation());
-                StartCoroutine(CloseRotation());
+                StopCoroutine("CloseRotation");
+                StartCoroutine("CloseRotation");
             }
             else
             {
-                StopCoroutine(OpenRotation());
-                StartCoroutine(OpenRotation());
+                StopCoroutine("OpenRotation");
+                StartCoroutine("OpenRotation");
             }
 
             StopCoroutine(AnimationDelay());
@@ -104,8 +104,8 @@ namespace Belderix
             }
             else
             {
-                StopCoroutine(OpenRotation());
-                StartCoroutine(OpenRotation());
+                StopCoroutine("OpenRotation");
+                StartCoroutine("OpenRotation");
             }
         }
 
@@ -123,8 +123,8 @@ namespace Belderix
             }
             else
             {
-                StopCoroutine(CloseRotation());
-                StartCoroutine(CloseRotation());
+                StopCoroutine("CloseRotation");
+                StartCoroutine("CloseRotation");
             }
         }
     }
