@@ -117,7 +117,6 @@ namespace Belderix.Bomb
             currentPoint.gameObject.SetActive(value);
             plantingPoint = currentPoint;
             OnBombPlantingButtonClick();
-            Generic.Instance.gameData.UpdateStatistics(Statistics.Type.BombPlant, 1);
         }
 
         public void StartBombPlanting(bool isStartPlant)
@@ -137,13 +136,13 @@ namespace Belderix.Bomb
             {
                 print("I am here");
                 StopCoroutine("StartPlantingBomb");
-                StartCoroutine(StartPlantingBomb());
+                StartCoroutine("StartPlantingBomb");
             }
             else
             {
                 currentTime = 0f;
                 ui.ShowProgress(currentTime, pantingTime);
-                StopCoroutine(StartPlantingBomb());
+                StopCoroutine("StartPlantingBomb");
                 eventsReceiver.SetEmptyString();
             }
         }
@@ -156,7 +155,7 @@ namespace Belderix.Bomb
             if (isPlant && currentTime < pantingTime)
             {
                 StopCoroutine("StartPlantingBomb");
-                StartCoroutine(StartPlantingBomb());
+                StartCoroutine("StartPlantingBomb");
             }
             else
             if (currentTime >= pantingTime && !isProgressCompleted)
@@ -168,7 +167,7 @@ namespace Belderix.Bomb
                 anim.SetTrigger("throwBomb");
 
                 yield return new WaitForSeconds(0.5f);
-                GameObject bomb = Instantiate(blastBombPrefab, bombInstantiatePoint.position, bombInstantiatePoint.localRotation);
+                GameObject bomb = Instantiate(blastBombPrefab, bombInstantiatePoint.position, bombInstantiatePoint.rotation);
                 bomb.transform.SetParent(null);
                 bomb.name = "Bomb";
                 bombController = bomb.GetComponent<PlantedBombBehaviour>();
@@ -190,6 +189,7 @@ namespace Belderix.Bomb
                 {
                     AchievementsManager.Instance.UpdateAchievements(Achievements.Type.BombPlant, 1);
                 }
+                Generic.Instance.gameData.UpdateStatistics(Statistics.Type.BombPlant, 1);
                 OnBombAction(State.Planted, true);
 
                 ScreenFader.Switch += ScreenFader_SwitchOff;
