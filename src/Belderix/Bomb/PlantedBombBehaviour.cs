@@ -52,8 +52,8 @@ namespace Belderix.Bomb
             subtractionTime = Time.time;
             isPlanted = true;
             audioSource.mute = false;
-            StopCoroutine(BombCounter());
-            StartCoroutine(BombCounter());
+            StopCoroutine("BombCounter");
+            StartCoroutine("BombCounter");
         }
 
         IEnumerator BombCounter()
