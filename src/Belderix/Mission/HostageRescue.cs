@@ -81,6 +81,11 @@ namespace Belderix.Mission
             gameObject.SetActive(false);
         }
 
+        void OnDestroy()
+        {
+            GamePlayUI.TimerEvent -= GamePlayUI_TimerEvent;
+        }
+
         IEnumerator Run()
         {
             yield return new WaitForSeconds(1f);
