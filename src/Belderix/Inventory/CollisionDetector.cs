@@ -105,7 +105,7 @@ namespace Belderix.Inventory
                         rescueControl.Rescue();
                         break;
                     }
-                    shadowAI = action ? actionObject.GetComponent<BasicAIShadow>() : shadowAI;
+                    shadowAI = action ? actionObject.GetComponent<BasicAIShadow>() : null;
                     if (shadowAI)
                     {
                         shadowAI.ShowAI();
