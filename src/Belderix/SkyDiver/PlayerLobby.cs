@@ -86,8 +86,9 @@ namespace Belderix.SkyDiver
             // A new round: the player enters without the last round's kills.
             Generic.Instance.gameData.playerInfo.Kill = 0;
             GameController.Instance.gameplayUI.ActiveUI(GamePlayUI.Type.Lobby);
-            StopCoroutine(TimeCounter());
-            StartCoroutine(TimeCounter());
+            StopCoroutine("TimeCounter");
+            CancelInvoke("ActivePlayer");
+            StartCoroutine("TimeCounter");
         }
 
         private void ActivePlayer()
