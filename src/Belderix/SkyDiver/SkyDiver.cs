@@ -249,7 +249,7 @@ namespace Belderix.SkyDiver
                             {
                                 SetTarget(focusCameraIndex);
                                 StopCoroutine("CameraSpeed");
-                                StartCoroutine(CameraSpeed(5));
+                                StartCoroutine("CameraSpeed", 5f);
                             }
 
                             sdModel.localEulerAngles = Vector3.Lerp(sdModel.localEulerAngles, Vector3.zero, Time.deltaTime);
@@ -374,7 +374,7 @@ namespace Belderix.SkyDiver
             currentState = States.Parachute;
             uiController.ChangeUI(currentState);
             StopCoroutine("CameraSpeed");
-            StartCoroutine(CameraSpeed(5));
+            StartCoroutine("CameraSpeed", 5f);
         }
         #endregion
 
@@ -492,6 +492,10 @@ namespace Belderix.SkyDiver
             {
                 StopCoroutine(ShakeCameraControl());
                 StartCoroutine(ShakeCameraControl());
+            }
+            else
+            {
+                cameraTransform.localPosition = originalPos;
             }
         }
 
