@@ -36,6 +36,7 @@ public class Restocker : MonoBehaviour {
 
 
                     other.GetComponent<PhotonView>().RPC("HealthGenerate", PhotonTargets.AllBuffered);
+                    gameObject.SetActive(false);
 
                 }
 

@@ -49,6 +49,7 @@ namespace Game.Tests
             medic.TypeOfRestalk = TypeStock.Health;
             medic.SendMessage("OnTriggerStay", player.GetComponent<Collider>());
             Assert.Equal(230f, health.health);
+            Assert.False(medic.gameObject.activeSelf);
             SceneKit.Make<ExplosionDeath>("Blast").SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
             Assert.False(health.alive);
             Assert.Empty(Host.Exceptions);
