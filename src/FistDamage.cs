@@ -25,7 +25,7 @@ public class FistDamage : MonoBehaviour {
 
                 if (other.GetComponent<Hitmark>().HealthScript.alive && plyahealth.gameObject.GetComponent<PhotonView>().isMine)
                 {
-                    other.GetComponent<Hitmark>().HealthScript.gameObject.GetComponent<PhotonView>().RPC("TakeDamage", PhotonTargets.AllBuffered, damage + other.GetComponent<Hitmark>().DamageMultiplier);
+                    other.GetComponent<Hitmark>().HealthScript.gameObject.GetComponent<PhotonView>().RPC("TakeDamage", PhotonTargets.AllBuffered, damage * other.GetComponent<Hitmark>().DamageMultiplier);
                     other.GetComponent<Hitmark>().HealthScript.gameObject.GetComponent<PhotonView>().RPC("TakedamageReact", PhotonTargets.AllBuffered);
                 }
             }else
@@ -35,7 +35,7 @@ public class FistDamage : MonoBehaviour {
 
                 if (other.GetComponent<Hitmark>().HealthScript.alive)
                 {
-                    other.GetComponent<Hitmark>().HealthScript.TakeDamage(new Hitmark.Damage()
+                    other.GetComponent<Hitmark>().TakeDamage(new Hitmark.Damage()
                     {
                         value = damage,
                          enemyTransfom = transform,

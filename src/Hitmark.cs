@@ -3,13 +3,14 @@ using UnityEngine;
 public class Hitmark : MonoBehaviour {
 
     public Health HealthScript;
-    public float DamageMultiplier;
+    public float DamageMultiplier = 1;
 
     Damage temp;
     public void TakeDamage(Damage damage)
     {
         temp = damage;
         temp.hitTransform = transform;
+        temp.value *= DamageMultiplier;
             HealthScript.TakeDamage(temp);
 
     }

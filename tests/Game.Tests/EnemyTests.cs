@@ -258,6 +258,7 @@ public class EnemyTests : ObjectiveTest
         Health guard = Build(() => Guard(new Vector3(0f, 0f, 40f)));
         Hitmark mark = Build(() => Make<Hitmark>("Chest", guard.transform));
         mark.HealthScript = guard;
+        mark.DamageMultiplier = 2f;
         mark.Add<BoxCollider>();
         var crate = Build(() => Make<Rigidbody>("Crate"));
         crate.transform.position = new Vector3(0f, 0f, 42f);
@@ -269,7 +270,7 @@ public class EnemyTests : ObjectiveTest
         Host.Frame();
 
         fist.SendMessage("OnTriggerEnter", mark.GetComponent<Collider>());
-        Assert.Equal(75f, guard.health);
+        Assert.Equal(50f, guard.health);
         Assert.True(guard.GetComponent<Animator>().GetBool("Hurt"));
         var blast = Build(() => Make<ExplosionDeath>("Explosion"));
         blast.transform.position = new Vector3(0f, 0f, 40f);
