@@ -129,12 +129,17 @@ public class EnemyTests : ObjectiveTest
         zombie.Call("OnDamage");
         Assert.Equal(280f, PlayerHealth.health);
 
+        zombie.Call("DogAttackFreez");
         Strike(zombie, HitPart.Head, 50f);
         Host.Frame();
 
         Assert.True(zombie.GetComponent<Animator>().GetBool("IsDead"));
         Host.RunSeconds(7.5f);
         Assert.False(zombie.gameObject.activeSelf);
+        // The pool's zombie, frozen in its last life, chases again from the marker.
+        marker.ShowAI();
+        Host.RunSeconds(4f);
+        Assert.True(Vector3.Distance(zombie.transform.position, Player.transform.position) <= 1.5f);
     }
 
     [Theory]

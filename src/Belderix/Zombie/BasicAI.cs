@@ -410,9 +410,8 @@ namespace Belderix.Zombie
         private void DogAttackFreez()
         {
             IsHit = true;
-            // This writes into the Sync entry held in syncFollow, so every later enemy using this
-            // entry also gets speed 0.
-            currentSync.agentSpeed = 0;
+            // Stops this life's agent only; the Sync entry keeps its speed for the enemy's reuse.
+            agent.speed = 0;
             anim.speed = 0;
         }
         public void DogAttack()
