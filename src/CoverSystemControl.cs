@@ -121,6 +121,10 @@ public class CoverSystemControl : MonoBehaviour
                     if (AS_Script.Sprint && AS_Script.Speed < 0){
                         Cover = false;
                     }
+                    else if (Mathf.Abs(AS_Script.Speed) > 0.9f){
+                        Cover = false;
+                        IsAutoCover = false;
+                    }
                     CoverSystem();
                 }
                 else{

@@ -50,6 +50,18 @@ namespace Game.Tests
             medic.SendMessage("OnTriggerStay", player.GetComponent<Collider>());
             Assert.Equal(230f, health.health);
             Assert.False(medic.gameObject.activeSelf);
+
+            player.GetComponent<CoverSystemControl>().CastLayer = 1;
+            BoxCollider wall = SceneKit.Make<BoxCollider>("Wall");
+            wall.transform.position = player.transform.position + new Vector3(0f, 0f, 0.3f);
+            wall.size = new Vector3(4f, 2f, 0.2f);
+            Host.Frame();
+            Assert.True(player.GetComponent<AnimStates>().InCover);
+            SetAxis("Vertical", 1f);
+            Host.RunFrames(3);
+            SetAxis("Vertical", 0f);
+            Assert.False(player.GetComponent<AnimStates>().InCover);
+            Assert.True(player.GetComponent<Animator>().GetBool("ExitCover"));
             SceneKit.Make<ExplosionDeath>("Blast").SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
             Assert.False(health.alive);
             Assert.Empty(Host.Exceptions);
