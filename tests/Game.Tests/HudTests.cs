@@ -91,6 +91,13 @@ namespace Game.Tests
             Host.RunSeconds(3f);
             Assert.Equal(2, no);
             Assert.False(call.gameObject.activeSelf);
+            // Hanging up just before the call's own time ends it once.
+            dialog.ShowMissionCall("Call", "Reach the roof", 2f);
+            Host.RunSeconds(1.9f);
+            dialog.EndPhoneCall();
+            Host.RunSeconds(3f);
+            Assert.Equal(3, no);
+            Assert.False(call.gameObject.activeSelf);
 
             dialog.ShowHints("Hint", "Use cover");
             Assert.Equal("Use cover", dialog.Get<MessageBox>("smallPopUp").instructionText.text);

@@ -107,7 +107,7 @@ namespace Belderix.Controller
             missionCallRect.transform.localPosition = new Vector3(0, -1500, 0);
             LeanTween.move(missionCallRect, new Vector3(0, 0, 0), 1f).setEase(LeanTweenType.easeInOutBack);
             StopCoroutine("MissionWait");
-            StartCoroutine(MissionWait(time));
+            StartCoroutine("MissionWait", time);
             if (AdsManager.Instance)
             {
                 AdsManager.Instance.SetEventWithParam("Mission", title, 0);
@@ -117,7 +117,7 @@ namespace Belderix.Controller
         public void EndPhoneCall()
         {
             StopCoroutine("MissionWait");
-            StartCoroutine(MissionWait(0));
+            StartCoroutine("MissionWait", 0f);
         }
 
         IEnumerator MissionWait(float time)
