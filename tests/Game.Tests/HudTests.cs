@@ -101,6 +101,14 @@ namespace Game.Tests
 
             dialog.ShowHints("Hint", "Use cover");
             Assert.Equal("Use cover", dialog.Get<MessageBox>("smallPopUp").instructionText.text);
+            // A second hint gets its own ten seconds.
+            RectTransform hint = dialog.Get<MessageBox>("smallPopUp").transform.GetChild(0).GetComponent<RectTransform>();
+            Host.RunSeconds(6f);
+            dialog.ShowHints("Hint", "Reload");
+            Host.RunSeconds(5f);
+            Assert.Equal(Vector2.zero, hint.anchoredPosition);
+            Host.RunSeconds(5.5f);
+            Assert.Equal(1500f, hint.anchoredPosition.y);
             Dialog.YesButton -= onYes;
             Dialog.NoButton -= onNo;
             Assert.Empty(Host.Exceptions);

@@ -137,7 +137,7 @@ namespace Belderix.Controller
         public void ShowHints(string title = "Hints", string description = "Attend mission and complete on time")
         {
             StopCoroutine("CloseHints");
-            StartCoroutine(CloseHints());
+            StartCoroutine("CloseHints");
             smallPopUp.gameObject.SetActive(true);
             smallPopUp.headingText.text = title;
             smallPopUp.instructionText.text = description;
