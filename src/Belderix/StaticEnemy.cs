@@ -107,6 +107,12 @@ namespace Belderix
                 }
 
             }
+            else
+            {
+                alertRing.SetActive(false);
+                anim.SetBool("Alert", false);
+                ResetTimer();
+            }
         }
 
         //When Hit Player
