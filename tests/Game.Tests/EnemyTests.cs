@@ -129,12 +129,17 @@ public class EnemyTests : ObjectiveTest
         zombie.Call("OnDamage");
         Assert.Equal(280f, PlayerHealth.health);
 
+        zombie.Call("DogAttackFreez");
         Strike(zombie, HitPart.Head, 50f);
         Host.Frame();
 
         Assert.True(zombie.GetComponent<Animator>().GetBool("IsDead"));
         Host.RunSeconds(7.5f);
         Assert.False(zombie.gameObject.activeSelf);
+        // The pool's zombie, frozen in its last life, chases again from the marker.
+        marker.ShowAI();
+        Host.RunSeconds(4f);
+        Assert.True(Vector3.Distance(zombie.transform.position, Player.transform.position) <= 1.5f);
     }
 
     [Theory]
@@ -258,6 +263,7 @@ public class EnemyTests : ObjectiveTest
         Health guard = Build(() => Guard(new Vector3(0f, 0f, 40f)));
         Hitmark mark = Build(() => Make<Hitmark>("Chest", guard.transform));
         mark.HealthScript = guard;
+        mark.DamageMultiplier = 2f;
         mark.Add<BoxCollider>();
         var crate = Build(() => Make<Rigidbody>("Crate"));
         crate.transform.position = new Vector3(0f, 0f, 42f);
@@ -269,7 +275,7 @@ public class EnemyTests : ObjectiveTest
         Host.Frame();
 
         fist.SendMessage("OnTriggerEnter", mark.GetComponent<Collider>());
-        Assert.Equal(75f, guard.health);
+        Assert.Equal(50f, guard.health);
         Assert.True(guard.GetComponent<Animator>().GetBool("Hurt"));
         var blast = Build(() => Make<ExplosionDeath>("Explosion"));
         blast.transform.position = new Vector3(0f, 0f, 40f);
