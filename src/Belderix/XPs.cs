@@ -86,7 +86,7 @@ namespace Belderix
             print("Postion " + tempStart);
             Amount = value;
             StopCoroutine("UpdateXpAnimation");
-            StartCoroutine(UpdateXpAnimation());
+            StartCoroutine("UpdateXpAnimation");
 
         }
 
