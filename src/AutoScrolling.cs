@@ -40,7 +40,7 @@ public class AutoScrolling : MonoBehaviour
 
     public void AutoNext()
     {
-        if (index < 5)
+        if (index < count)
         {
             NextButton();
             Invoke("AutoNext", slideDelay);

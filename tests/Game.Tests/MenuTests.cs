@@ -575,23 +575,28 @@ namespace Game.Tests
         [Fact]
         public void AutoScrollingStepsToTheLastPanelAndBack()
         {
-            AutoScrolling scroll = null;
+            var scrolls = new List<AutoScrolling>();
             Host.Build(() =>
             {
-                scroll = Make<AutoScrolling>("Slides");
-                scroll.ScrollBar = Make<Scrollbar>("Bar", scroll.transform);
-                scroll.count = 5;
-                scroll.slideDelay = 2f;
-                scroll.IsAutoScroll = true;
+                foreach (int count in new[] { 5, 3 })
+                {
+                    AutoScrolling scroll = Make<AutoScrolling>("Slides " + count);
+                    scroll.ScrollBar = Make<Scrollbar>("Bar", scroll.transform);
+                    scroll.count = count;
+                    scroll.slideDelay = 2f;
+                    scroll.IsAutoScroll = true;
+                    scrolls.Add(scroll);
+                }
             });
 
             var seen = new List<float>();
             foreach (float until in new[] { 5.9f, 9.9f, 15.9f, 19.9f })
             {
                 Host.RunSeconds(until - Time.time);
-                seen.Add((float)Math.Round(scroll.ScrollBar.value, 2));
+                seen.AddRange(scrolls.Select(s => (float)Math.Round(s.ScrollBar.value, 2)));
             }
-            Assert.Equal(new[] { 0.5f, 1f, 0.5f, 0f }, seen);
+            // five panels: 0.5, 1, 0.5, 0; three panels: 1, 0.5, 0.5, 1
+            Assert.Equal(new[] { 0.5f, 1f, 1f, 0.5f, 0.5f, 0.5f, 0f, 1f }, seen);
         }
 
         #endregion
