@@ -223,8 +223,6 @@ public class MoreGameData : MonoBehaviour
             Belderix.MoreGames_Loading.Data data = new Belderix.MoreGames_Loading.Data();
             data.account = AccountTitle;
             data.title = GameName[gameIndex];
-            // IsReady checks only the icon, so a screenshot still loading at gameIndex makes this
-            // throw.
             data.icon = Sprite.Create(Icons[gameIndex], new Rect(0, 0, Icons[gameIndex].width, Icons[gameIndex].height), new Vector2(0, 0), 100f);
             data.splash = Sprite.Create(ScreenShots_Saved[gameIndex], new Rect(0, 0, ScreenShots_Saved[gameIndex].width, ScreenShots_Saved[gameIndex].height), new Vector2(0, 0), 100f);
             data.downnloadLink = PlayStoreLink[gameIndex];
@@ -239,8 +237,9 @@ public class MoreGameData : MonoBehaviour
     {
         get
         {
-            // An empty Icons array, before the feed is parsed, gives false.
-            return Icons.Length > gameIndex && Icons[gameIndex] != null ? true : false;
+            // An empty Icons array, before the feed is parsed, gives false; so does an icon or
+            // screenshot at gameIndex still loading.
+            return Icons.Length > gameIndex && Icons[gameIndex] != null && ScreenShots_Saved[gameIndex] != null ? true : false;
         }
     }
 

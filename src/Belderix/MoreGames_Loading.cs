@@ -53,7 +53,7 @@ namespace Belderix
                 yield return new WaitUntil(() => MoreGameData.Instance.IsReady);
                 MoreGameData.Instance.SetGameIndex();
 
-                // SetGameIndex may choose a game whose icon has not loaded yet, so the wait is
+                // SetGameIndex may choose a game whose images have not loaded yet, so the wait is
                 // repeated.
                 yield return new WaitUntil(() => MoreGameData.Instance.IsReady);
                 myData = MoreGameData.Instance.LoadingData;

@@ -36,7 +36,7 @@ namespace Belderix
         {
             if (MoreGameData.Instance)
             {
-                // This waits only for the current gameIndex icon. Icons that arrive later fail the
+                // This waits only for the current gameIndex images. Icons that arrive later fail the
                 // null check below, and those games get no tile.
                 yield return new WaitUntil(() => MoreGameData.Instance.IsReady);
                 gamesList = new List<MoreGamesList>();

@@ -488,9 +488,14 @@ namespace Game.Tests
 
             MoreGames_Loading panel = null;
             GetData thumbnails = null;
+            Texture2D[] shots = (Texture2D[])data.ScreenShots_Saved.Clone();
+            Array.Clear(data.ScreenShots_Saved); // the screenshots are still on their way
+            Host.Build(() => panel = Make<MoreGames_Loading>("MoreGamesPanel").Fill());
+            Host.RunFrames(5);
+            Assert.Empty(Host.Exceptions);
+            shots.CopyTo(data.ScreenShots_Saved, 0);
             Host.Build(() =>
             {
-                panel = Make<MoreGames_Loading>("MoreGamesPanel").Fill();
                 thumbnails = Make<GetData>("Thumbnails");
                 thumbnails.LevelThumbnails = new List<Button>();
                 for (int i = 0; i < 2; i++) thumbnails.LevelThumbnails.Add(Make<Button>("Thumb " + i, thumbnails.transform).Add<Image>().GetComponent<Button>());
