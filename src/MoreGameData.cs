@@ -228,7 +228,7 @@ public class MoreGameData : MonoBehaviour
             data.downnloadLink = PlayStoreLink[gameIndex];
             // Multiplying by 2 and dividing by 10 maps a 0–5 rating to 0–1, for example "4.5"
             // becomes 0.9. Text that is not a number makes float.Parse throw.
-            data.rateValue = (float.Parse(RattingNum[gameIndex])*2) / 10;
+            data.rateValue = (float.Parse(RattingNum[gameIndex], System.Globalization.CultureInfo.InvariantCulture)*2) / 10;
             return data;
         }
     }
