@@ -94,7 +94,8 @@ namespace Game.Tests
             Assert.Equal(Color.white, slot.GetComponent<Image>().color);
             Assert.Equal("02", slot.Get<Text>("countText").text);
 
-            iv.getCurrentDetail(InventoryType.LockKey).amount -= 3;
+            iv.UseItem(InventoryType.LockKey, 1);
+            Assert.Equal("01", slot.Get<Text>("countText").text);
             iv.UseItem(InventoryType.LockKey, 3);
             Assert.Equal("00", slot.Get<Text>("countText").text);
             iv.DropItem(InventoryType.LockKey);

@@ -221,6 +221,7 @@ namespace Belderix.Inventory
 		{
 			Details item = getCurrentDetail (type);
 			if (item != null) {
+				item.amount -= ammount;
 				if (item.inventoryItem) {
 					if (item.amount < 0) {
 						item.amount = 0;

@@ -100,9 +100,8 @@ namespace Belderix.Inventory
         {
             if (isUse)
             {
-                ivDetail.getCurrentDetail(type).amount -= amount;
+                ivDetail.UseItem(type, amount);
             }
-            ivDetail.UseItem(type, amount);
 
             InputControl player = GameController.Instance.inputControl;
             switch (type)
