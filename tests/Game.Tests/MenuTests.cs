@@ -488,9 +488,14 @@ namespace Game.Tests
 
             MoreGames_Loading panel = null;
             GetData thumbnails = null;
+            Texture2D[] shots = (Texture2D[])data.ScreenShots_Saved.Clone();
+            Array.Clear(data.ScreenShots_Saved); // the screenshots are still on their way
+            Host.Build(() => panel = Make<MoreGames_Loading>("MoreGamesPanel").Fill());
+            Host.RunFrames(5);
+            Assert.Empty(Host.Exceptions);
+            shots.CopyTo(data.ScreenShots_Saved, 0);
             Host.Build(() =>
             {
-                panel = Make<MoreGames_Loading>("MoreGamesPanel").Fill();
                 thumbnails = Make<GetData>("Thumbnails");
                 thumbnails.LevelThumbnails = new List<Button>();
                 for (int i = 0; i < 2; i++) thumbnails.LevelThumbnails.Add(Make<Button>("Thumb " + i, thumbnails.transform).Add<Image>().GetComponent<Button>());
@@ -575,23 +580,28 @@ namespace Game.Tests
         [Fact]
         public void AutoScrollingStepsToTheLastPanelAndBack()
         {
-            AutoScrolling scroll = null;
+            var scrolls = new List<AutoScrolling>();
             Host.Build(() =>
             {
-                scroll = Make<AutoScrolling>("Slides");
-                scroll.ScrollBar = Make<Scrollbar>("Bar", scroll.transform);
-                scroll.count = 5;
-                scroll.slideDelay = 2f;
-                scroll.IsAutoScroll = true;
+                foreach (int count in new[] { 5, 3 })
+                {
+                    AutoScrolling scroll = Make<AutoScrolling>("Slides " + count);
+                    scroll.ScrollBar = Make<Scrollbar>("Bar", scroll.transform);
+                    scroll.count = count;
+                    scroll.slideDelay = 2f;
+                    scroll.IsAutoScroll = true;
+                    scrolls.Add(scroll);
+                }
             });
 
             var seen = new List<float>();
             foreach (float until in new[] { 5.9f, 9.9f, 15.9f, 19.9f })
             {
                 Host.RunSeconds(until - Time.time);
-                seen.Add((float)Math.Round(scroll.ScrollBar.value, 2));
+                seen.AddRange(scrolls.Select(s => (float)Math.Round(s.ScrollBar.value, 2)));
             }
-            Assert.Equal(new[] { 0.5f, 1f, 0.5f, 0f }, seen);
+            // five panels: 0.5, 1, 0.5, 0; three panels: 1, 0.5, 0.5, 1
+            Assert.Equal(new[] { 0.5f, 1f, 1f, 0.5f, 0.5f, 0.5f, 0f, 1f }, seen);
         }
 
         #endregion
