@@ -17,7 +17,7 @@ public class Generic : MonoBehaviour
         {
             if (_Instance == null)
             {
-                _Instance = FindObjectOfType<Generic>() as Generic;
+                _Instance = FindObjectOfType<Generic>();
             }
 
             return _Instance;

@@ -74,7 +74,7 @@ public class MoreGameData : MonoBehaviour
         // These paths start from the root, so the root element must be MoreGames with an Android
         // child. If AccountName is absent, SelectSingleNode returns null and the next line throws.
         Game = xmlDocLocal.SelectNodes("MoreGames/Android/Game");
-        AccountTitle = xmlDocLocal.SelectSingleNode("MoreGames/Android/AccountName").InnerText.ToString();
+        AccountTitle = xmlDocLocal.SelectSingleNode("MoreGames/Android/AccountName").InnerText;
         // Every per-game array is sized from the same node count, so one index refers to the same
         // game in all of them.
         GameIcon = new string[Game.Count];
