@@ -19,7 +19,7 @@ namespace Belderix.Zombie
         public void ShowAI()
         {
             Transform tr = null;
-            GameObject dad = null;
+            GameObject child = null;
             if(Type.Equals(ShadowType.Dog))
             {
                 tr = dogs.transform;
@@ -30,16 +30,16 @@ namespace Belderix.Zombie
           
             for (int i = 0; i < tr.childCount; i++)
             {
-                dad = tr.GetChild(i).gameObject;
-                if (!dad.activeInHierarchy)
+                child = tr.GetChild(i).gameObject;
+                if (!child.activeInHierarchy)
                 {
-                    BasicAI ai = dad.GetComponent<BasicAI>();
+                    BasicAI ai = child.GetComponent<BasicAI>();
                     // Type and AIShadow are set before SetActive, so the enemy's OnEnable already
                     // sees them.
                     ai.Type = iType;
                     ai.AIShadow = this;
-                    dad.transform.position = transform.position;
-                    dad.SetActive(true);
+                    child.transform.position = transform.position;
+                    child.SetActive(true);
                     break;
                 }
             }
