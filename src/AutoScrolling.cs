@@ -4,9 +4,9 @@ using UnityEngine.UI;
 // Auto-scrolls a slideshow panel forward and back on a delay, easing the scrollbar toward the target position.
 public class AutoScrolling : MonoBehaviour
 {
-    private float k;
+    private float targetValue;
     private bool ButtonClicked;
-    private float n;
+    private float panelGaps;
     private float ScrollSteps;
     public Scrollbar ScrollBar;
     //This is the total number of panel inside content panel
@@ -21,8 +21,8 @@ public class AutoScrolling : MonoBehaviour
     // Use this for initialization
     void OnEnable()
     {
-        n = count - 1;
-        ScrollSteps = (1f / n) + scrollsteps;
+        panelGaps = count - 1;
+        ScrollSteps = (1f / panelGaps) + scrollsteps;
         if (IsAutoScroll)
         {
             Invoke("AutoNext", slideDelay);
@@ -34,7 +34,7 @@ public class AutoScrolling : MonoBehaviour
     {
         if (ButtonClicked)
         {
-            ScrollBar.GetComponent<Scrollbar>().value = Mathf.Lerp(ScrollBar.GetComponent<Scrollbar>().value, k, 0.1f);
+            ScrollBar.GetComponent<Scrollbar>().value = Mathf.Lerp(ScrollBar.GetComponent<Scrollbar>().value, targetValue, 0.1f);
         }
     }
 
@@ -70,13 +70,13 @@ public class AutoScrolling : MonoBehaviour
     // for next button
     public void NextButton()
     {
-        k = Mathf.Clamp((k + ScrollSteps), 0, 1);
+        targetValue = Mathf.Clamp((targetValue + ScrollSteps), 0, 1);
         ButtonClicked = true;
     }
     //for previous button
     public void PreviousButton()
     {
-        k = Mathf.Clamp((k - ScrollSteps), 0, 1);
+        targetValue = Mathf.Clamp((targetValue - ScrollSteps), 0, 1);
         ButtonClicked = true;
     }
 
@@ -84,6 +84,6 @@ public class AutoScrolling : MonoBehaviour
     public void ContentDrag()
     {
         ButtonClicked = false;
-        k = Mathf.Clamp(ScrollBar.GetComponent<Scrollbar>().value, 0, 1);
+        targetValue = Mathf.Clamp(ScrollBar.GetComponent<Scrollbar>().value, 0, 1);
     }
 }
