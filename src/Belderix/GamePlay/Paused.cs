@@ -38,7 +38,7 @@ namespace Belderix.GamePlay
             }
             SetSound();
             SoundController.Instance.PlaySound(SoundController.SoundType.PopUp);
-            sensitivitySlider.value = menuManager.SensitivityValue;
+            sensitivitySlider.value = gameData.SensitivityValue;
             StartCoroutine(Action());
         }
 
@@ -55,7 +55,7 @@ namespace Belderix.GamePlay
         public void OnResumeButtonClick()
         {
             DeActive();
-            GameController.Instance.mainCamera.GetComponent<CameraRig>().SetSensitiviy(menuManager.SensitivityValue);
+            GameController.Instance.mainCamera.GetComponent<CameraRig>().SetSensitiviy(gameData.SensitivityValue);
             GameController.Instance.gameplayUI.ActiveUI();
         }
 
@@ -84,7 +84,7 @@ namespace Belderix.GamePlay
             gameObject.SetActive(false);
         }
 
-        private GameData menuManager
+        private GameData gameData
         {
             get
             {
@@ -93,20 +93,20 @@ namespace Belderix.GamePlay
         }
         public void OnSensitivityValueChanged()
         {
-            menuManager.SensitivityValue = sensitivitySlider.value;
+            gameData.SensitivityValue = sensitivitySlider.value;
         }
 
         public void OnSoundButtonClick()
         {
-            menuManager.IsSoundOn = !menuManager.IsSoundOn;
+            gameData.IsSoundOn = !gameData.IsSoundOn;
             SetSound();
         }
         private void SetSound()
         {
-            soundImage.sprite = menuManager.getSoundIcon(menuManager.IsSoundOn);
+            soundImage.sprite = gameData.getSoundIcon(gameData.IsSoundOn);
             soundImage.SetNativeSize();
-            AudioListener.pause = !menuManager.IsSoundOn;
-            AudioListener.volume = menuManager.SoundVolume;
+            AudioListener.pause = !gameData.IsSoundOn;
+            AudioListener.volume = gameData.SoundVolume;
             SoundController.Instance.PlaySound(SoundController.SoundType.Click);
         }
 
